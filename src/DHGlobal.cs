@@ -4,7 +4,6 @@ using System.Text;
 using System.Runtime.InteropServices;
 using System;
 using GoogleMobileAds.Api;
-using GoogleMobileAds.Common;
 using GooglePlayGames;
 using GooglePlayGames.BasicApi;
 using GooglePlayGames.BasicApi.SavedGame;

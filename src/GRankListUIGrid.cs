@@ -105,7 +105,7 @@ public class GRankListUIGrid : MonoBehaviour
             }               
         }
 
-        ui.GetComponent<GRankElement>().m_onOffLineCheck.enabled = TPlayerPrefs.GetBool("Rank_OnLine" + index, false);
+        ui.GetComponent<GRankElement>().m_onOffLineCheck.enabled = TPlayerPrefs.GetBool("Rank_OnLine_" + index, false);
         
         ui.transform.parent = m_grid.transform;
         ui.transform.localScale = Vector3.one;

@@ -3,7 +3,6 @@ using System.Collections;
 using Facebook.MiniJSON;
 using System;
 using System.Collections.Generic;
-using CodeStage.AntiCheat.Examples;
 using CodeStage.AntiCheat.ObscuredTypes;
 
 public class PMenuManager : MonoBehaviour {
@@ -51,6 +50,7 @@ public class PMenuManager : MonoBehaviour {
 		LVEventListener.RemoveListener( "OnExit", this );
 		LVEventListener.RemoveListener( "OnSelectCharacter", this );
 		LVEventListener.RemoveListener( "OnPlay", this );
+		LVEventListener.RemoveListener( "OnCompete", this );
 		
 		// m_SoundManager must still be set here, as SetSoundPool assigns it only in Start.
 		OnEventSound -= m_SoundManager.OnEventSound;	
@@ -69,6 +69,7 @@ public class PMenuManager : MonoBehaviour {
 		LVEventListener.AddListener( "OnExit", this );
 		LVEventListener.AddListener( "OnSelectCharacter", this );
 		LVEventListener.AddListener( "OnPlay", this );
+		LVEventListener.AddListener( "OnCompete", this );
 
 		// The stored value is cast straight to SystemLanguage; 0 is the default when nothing is
 		// saved.

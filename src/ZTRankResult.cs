@@ -8,11 +8,13 @@ public class ZTRankResult : MonoBehaviour
 	{
 		// Pairs the registration made in Start, so no listener outlives this object.
 		LVEventListener.RemoveListener("OnExit", this);
+		LVEventListener.RemoveListener("OnNextScene", this);
 	}
 	
 	void Start ()
 	{
 		LVEventListener.AddListener("OnExit", this);
+		LVEventListener.AddListener("OnNextScene", this);
 		
 		// Shows 0 when no total has been saved yet.
 		m_uiTotlaTapCount.text = "[ My Total Tap Count ]\n"+ TPlayerPrefs.GetInt("TotalTapCount",0);

@@ -107,7 +107,7 @@ namespace Prime31
                             CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetInt("chr_bought_2", 1);
                             TPlayerPrefs.Save();
                             SingltonBase<DHGlobal>.Instance.AutoSaveData();
-                            DHNotificationCenter.instance.PostNotification("OnCheckInApp", ESTATE.BUY_CHARACTER_1);
+                            DHNotificationCenter.instance.PostNotification("OnCheckInApp", ESTATE.BUY_CHARACTER_2);
                         }
             else
                             if (purchase.productId == "chr_bought_3")
@@ -116,7 +116,7 @@ namespace Prime31
                                 CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetInt("chr_bought_3", 1);
                                 TPlayerPrefs.Save();
                                 SingltonBase<DHGlobal>.Instance.AutoSaveData();
-                                DHNotificationCenter.instance.PostNotification("OnCheckInApp", ESTATE.BUY_CHARACTER_1);
+                                DHNotificationCenter.instance.PostNotification("OnCheckInApp", ESTATE.BUY_CHARACTER_3);
                             }
         }
 

@@ -1,0 +1,125 @@
+// The host does Unity's part: it builds each scene's objects in code, runs the frames and feeds
+// the typed commands in as input. Program.cs reads them from standard input; tests call Do.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Text;
+using UnityEngine;
+
+public static class Session
+{
+    const float Frame = 1f / 60f;
+
+    /// <summary>Starts the game at the named scene, from a fresh engine.</summary>
+    public static void Start(string scene = "Logo")
+    {
+        Engine.Reset();
+        Engine.SceneBuilder = Scenes.Build;
+        Prefabs.Register();
+        Engine.LoadLevelNow(scene);
+    }
+
+    public static bool Quit { get { return Application.QuitRequested; } }
+
+    /// <summary>Runs one typed command; false when it is not known.</summary>
+    public static bool Do(string line)
+    {
+        string[] parts = line.Trim().Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
+        if (parts.Length == 0) return true;
+        string arg = parts.Length > 1 ? parts[1].Trim() : "";
+        switch (parts[0])
+        {
+            case "wait":
+                Wait(float.Parse(arg, CultureInfo.InvariantCulture));
+                return true;
+            case "click":
+                return Send(arg, "OnClick", null);
+            case "press":
+                GameObject pressed = Engine.Objects.FirstOrDefault(g => g.name == arg && g.activeInHierarchy);
+                if (!Send(arg, "OnPress", true)) return false;
+                Step();
+                if (pressed) pressed.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+                return true;
+            case "tap":
+                string[] xy = arg.Split(' ');
+                float x = float.Parse(xy[0], CultureInfo.InvariantCulture), y = float.Parse(xy[1], CultureInfo.InvariantCulture);
+                UICamera.lastTouchPosition = new Vector2(x, y);
+                Input.Tap(x, y);
+                Step();
+                return true;
+            case "key":
+                Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), arg, true));
+                Step();
+                return true;
+            case "gui":
+                GUI.Click(arg);
+                Step();
+                return true;
+            case "show":
+                Debug.Out.Write(Show());
+                return true;
+        }
+        return false;
+    }
+
+    public static void Wait(float seconds)
+    {
+        int frames = Math.Max(1, (int)Math.Round(seconds / Frame));
+        for (int i = 0; i < frames && !Quit; i++) Step();
+    }
+
+    static void Step() { Engine.Step(Frame); }
+
+    // An event sent to the active object of that name, as NGUI sends it to what was touched.
+    static bool Send(string name, string message, object arg)
+    {
+        GameObject target = Engine.Objects.FirstOrDefault(g => g.name == name && g.activeInHierarchy);
+        if (target == null)
+        {
+            Debug.Log("No active object named " + name);
+            return false;
+        }
+        target.SendMessage(message, arg, SendMessageOptions.DontRequireReceiver);
+        if (message == "OnClick") Step();
+        return true;
+    }
+
+    /// <summary>The screen as text: the scene, then each active object with its label text,
+    /// sprite, texture or button event, indented by depth (the renderer's stand-in).</summary>
+    public static string Show()
+    {
+        StringBuilder b = new StringBuilder();
+        b.AppendLine("== " + Application.loadedLevelName);
+        foreach (GameObject g in Engine.Objects)
+            if (g.transform.parent == null && g.activeInHierarchy) Print(g, 0, b);
+        foreach (string label in GUI.Buttons) b.AppendLine("[gui " + label + "]");
+        return b.ToString();
+    }
+
+    static void Print(GameObject g, int depth, StringBuilder b)
+    {
+        UIWidget widget = g.GetComponent<UIWidget>();
+        if (widget != null && !widget.enabled)
+        {
+            // a hidden widget draws nothing; its children still do
+            foreach (Transform child in g.transform)
+                if (child.gameObject.activeSelf) Print(child.gameObject, depth, b);
+            return;
+        }
+        StringBuilder line = new StringBuilder(new string(' ', depth * 2) + g.name);
+        UILabel label = g.GetComponent<UILabel>();
+        if (label != null) line.Append(": \"" + label.text.Replace("\n", "\\n") + "\"");
+        UISprite sprite = g.GetComponent<UISprite>();
+        if (sprite != null && sprite.spriteName != "") line.Append(" [" + sprite.spriteName + "]");
+        UITexture tex = g.GetComponent<UITexture>();
+        if (tex != null && tex.mainTexture != null) line.Append(" [" + tex.mainTexture.name + "]");
+        UIProgressBar bar = g.GetComponent<UIProgressBar>();
+        if (bar != null) line.Append(" (" + bar.value.ToString("0.00", CultureInfo.InvariantCulture) + ")");
+        LVUIEventListener button = g.GetComponent<LVUIEventListener>();
+        if (button != null && !string.IsNullOrEmpty(button.m_OnClick)) line.Append(" <click>");
+        b.AppendLine(line.ToString());
+        foreach (Transform child in g.transform)
+            if (child.gameObject.activeSelf) Print(child.gameObject, depth + 1, b);
+    }
+}
