@@ -11,13 +11,13 @@ public static class Session
 {
     const float Frame = 1f / 60f;
 
-    /// <summary>Starts the game at the named scene, from a fresh engine.</summary>
+    /// <summary>Starts the game at the named scene and runs its first frame.</summary>
     public static void Start(string scene = "Logo")
     {
-        Engine.Reset();
         Engine.SceneBuilder = Scenes.Build;
         Prefabs.Register();
         Engine.LoadLevelNow(scene);
+        Step();
     }
 
     public static bool Quit { get { return Application.QuitRequested; } }

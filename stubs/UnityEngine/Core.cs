@@ -7,7 +7,7 @@ using System.IO;
 
 namespace UnityEngine
 {
-    public enum SystemLanguage { Korean, English, Japanese, Chinese, Unknown }
+    public enum SystemLanguage { Afrikaans = 0, Chinese = 6, English = 10, French = 14, German = 15, Japanese = 22, Korean = 23, Unknown = 42 }
     public enum RuntimePlatform { Android, IPhonePlayer, WindowsEditor, OSXEditor }
     public enum KeyCode { None, Escape, Space, Return, Menu }
     public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }

@@ -81,11 +81,11 @@ namespace UnityEngine
                 if (!before.Contains(g)) Enable(g);
         }
 
-        static void Enable(GameObject g)
+        static void Enable(GameObject g, bool newOnly = false)
         {
             foreach (Component c in g.m_Components.ToArray())
             {
-                if (!(c is MonoBehaviour mb) || mb.m_Destroyed || !g.activeInHierarchy) continue;
+                if (!(c is MonoBehaviour mb) || mb.m_Destroyed || !g.activeInHierarchy || newOnly && mb.m_Awoken) continue;
                 if (!mb.m_Awoken) { mb.m_Awoken = true; Call(mb, "Awake", null, false); }
                 if (mb.enabled && g.activeInHierarchy) Call(mb, "OnEnable", null, false);
             }
@@ -113,7 +113,7 @@ namespace UnityEngine
         {
             Building = false;
             foreach (GameObject g in AllObjects())
-                if (g.activeInHierarchy) Enable(g);
+                if (g.activeInHierarchy) Enable(g, true); // objects kept from the last scene are enabled already
         }
 
         // Unity's serializer gives public strings and arrays empty values, never null.
@@ -345,7 +345,7 @@ namespace UnityEngine
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
                     bool serialized = engineSide || t.Assembly == typeof(Engine).Assembly
-                        || ((f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && !f.IsNotSerialized);
+                        || ((f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && (f.Attributes & FieldAttributes.NotSerialized) == 0);
                     if (!serialized || f.IsInitOnly) continue;
                     f.SetValue(to, Remap(f.GetValue(from), map));
                 }
