@@ -20,7 +20,7 @@ public static class Prefabs
                 gauge.m_HpTotal = Add<UILabel>(Obj("m_HpTotal", g));
             });
             Prefab("Label_Dmg", g => { Add<ZTLabel>(g).m_uilabel = Add<UILabel>(g); });
-            Prefab("RecordElement", g => Fill(Add<GRankElement>(g)));
+            Prefab("RecordElement", g => Fill(Add<GRankElement>(g)).m_onOffLineCheck.spriteName = "online");
             for (int i = 0; i < 4; i++)
                 Prefab("Player/zombie_" + i, g => { Add<PPlayer>(g); Add<UISprite>(g).spriteName = g.name; });
             foreach (string fx in new[] { "fx_explode", "ExplosionY", "bomb", "PlayerHit", "Hand_tutorial", "Fireworks-Demage", "Fireworks-SimpleYellow" })

@@ -22,7 +22,6 @@ public sealed class Play
         Debug.Out = Log;
         Engine.Reset();
         ResetStatics();
-        TPlayerPrefs.DeleteAll();
         TPlayerPrefs.Load("test");
         before?.Invoke();
         Session.Start(scene);
@@ -34,6 +33,7 @@ public sealed class Play
         SetStatic(typeof(SingltonBase<DHGlobal>), "instatnce", null);
         SetStatic(typeof(DHNotificationCenter), "_instance", null);
         SetStatic(typeof(LVEventListener), "m_Listeners", new Multimap<string, MonoBehaviour>());
+        SetStatic(typeof(TPlayerPrefs), "m_PlayerPreference", new System.Collections.Generic.Dictionary<string, string>());
         foreach (Type t in typeof(Engine).Assembly.GetTypes())
         {
             if (t.Namespace == "UnityEngine" && t != typeof(Social) || t.ContainsGenericParameters) continue;

@@ -12,7 +12,7 @@ namespace UnityEngine
             m_Class = className;
             Debug.Log("Java: new " + className + "(" + Args(args) + ")");
         }
-        AndroidJavaObject(string name, bool quiet) { m_Class = name; }
+        protected AndroidJavaObject(string name, bool quiet) { m_Class = name; }
         static T Result<T>(string name)
         {
             if (typeof(T) == typeof(string)) return (T)(object)name;
@@ -41,6 +41,6 @@ namespace UnityEngine
 
     public class AndroidJavaClass : AndroidJavaObject
     {
-        public AndroidJavaClass(string className) : base(className) { }
+        public AndroidJavaClass(string className) : base(className, true) { Debug.Log("Java: class " + className); }
     }
 }
