@@ -74,6 +74,7 @@ public static class Session
     // An event sent to the active object of that name, as NGUI sends it to what was touched.
     static bool Send(string name, string message, object arg)
     {
+        Engine.StartPending();
         GameObject target = Engine.Objects.FirstOrDefault(g => g.name == name && g.activeInHierarchy);
         if (target == null)
         {
@@ -112,6 +113,7 @@ public static class Session
         if (label != null) line.Append(": \"" + label.text.Replace("\n", "\\n") + "\"");
         UISprite sprite = g.GetComponent<UISprite>();
         if (sprite != null && sprite.spriteName != "") line.Append(" [" + sprite.spriteName + "]");
+        if (widget != null && widget.color.a < 1f) line.Append(" (faded)");
         UITexture tex = g.GetComponent<UITexture>();
         if (tex != null && tex.mainTexture != null) line.Append(" [" + tex.mainTexture.name + "]");
         UIProgressBar bar = g.GetComponent<UIProgressBar>();

@@ -1414,6 +1414,7 @@ public class PGameManager : MonoBehaviour {
 
         yield return new WaitForEndOfFrame();
 
+        TPlayerPrefs.SetInt("TotalTapCount", Mathf.Max(TPlayerPrefs.GetInt("TotalTapCount"), 0) + iTapCount);
         int StageScore = TPlayerPrefs.GetInt("CurrentStage");
         StageScore = StageScore * 10 + TPlayerPrefs.GetInt("SelectedChr");
 

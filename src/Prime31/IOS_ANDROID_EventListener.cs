@@ -85,7 +85,7 @@ namespace Prime31
                 {
                     GoogleIAB.consumeProduct("coin_10000");
                     int MyCoin = CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetInt("MyCoin");
-                    MyCoin += 100000;
+                    MyCoin += 10000;
                     CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetInt("MyCoin", MyCoin);
                     TPlayerPrefs.Save();
                     SingltonBase<DHGlobal>.Instance.AutoSaveData();

@@ -197,8 +197,7 @@ namespace UnityEngine
             for (int i = s_TimedDestroy.Count - 1; i >= 0; i--)
                 if (s_TimedDestroy[i].Key <= Time.time) { Object o = s_TimedDestroy[i].Value; s_TimedDestroy.RemoveAt(i); DestroyNow(o); }
 
-            foreach (MonoBehaviour mb in LiveBehaviours())
-                if (!mb.m_Started && !mb.m_Destroyed) { mb.m_Started = true; Call(mb, "Start", null, false); }
+            StartPending();
 
             s_FixedAccumulator += Time.deltaTime;
             while (Time.timeScale > 0 && s_FixedAccumulator >= Time.fixedDeltaTime)
@@ -221,6 +220,14 @@ namespace UnityEngine
             Input.Clear();
             FlushDestroy();
             if (s_PendingLevel != null) LoadPending();
+        }
+
+        /// <summary>Sends Start to the behaviours that have not had it: before a frame's first Update,
+        /// and before the host hands in a touch, as Unity starts new objects before input reaches them.</summary>
+        public static void StartPending()
+        {
+            foreach (MonoBehaviour mb in LiveBehaviours())
+                if (!mb.m_Started && !mb.m_Destroyed) { mb.m_Started = true; Call(mb, "Start", null, false); }
         }
 
         static void FlushDestroy()
