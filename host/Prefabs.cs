@@ -24,7 +24,7 @@ public static class Prefabs
             for (int i = 0; i < 4; i++)
                 Prefab("Player/zombie_" + i, g => { Add<PPlayer>(g); Add<UISprite>(g).spriteName = g.name; });
             foreach (string fx in new[] { "fx_explode", "ExplosionY", "bomb", "PlayerHit", "Hand_tutorial", "Fireworks-Demage", "Fireworks-SimpleYellow" })
-                Prefab(fx, g => Add<DeadTime>(g).deadTime = 1f);
+                Prefab(fx, g => { Add<DeadTime>(g).deadTime = 1f; g.SetActive(false); }); // saved inactive: the game switches each copy on
         }
         finally { Engine.BuildingPrefab = false; }
     }
