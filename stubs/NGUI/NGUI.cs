@@ -8,9 +8,6 @@ public class UIWidget : MonoBehaviour
     public Color color = Color.white;
     public int width = 100;
     public int height = 100;
-    public int depth;
-    public float alpha { get { return color.a; } set { color.a = value; } }
-    public void MakePixelPerfect() { }
 }
 
 public class UILabel : UIWidget
@@ -52,7 +49,6 @@ public class UIScrollView : MonoBehaviour
 
 public class UIGrid : MonoBehaviour
 {
-    public float cellWidth = 200f;
     public float cellHeight = 200f;
     public bool repositionNow;
     public bool hideInactive = true;
@@ -77,7 +73,7 @@ public class UICamera : MonoBehaviour
 
 public abstract class UITweener : MonoBehaviour
 {
-    public enum Method { Linear, EaseIn, EaseOut, EaseInOut, BounceIn, BounceOut }
+    public enum Method { Linear, EaseIn, EaseOut, EaseInOut }
     public Method method = Method.Linear;
     public float duration = 1f;
     protected float m_Start;

@@ -35,7 +35,6 @@ namespace UnityEngine
             Debug.Log("Java: " + m_Class + "." + method + "(" + Args(args) + ")");
             return Result<T>(m_Class + "." + method + "()");
         }
-        public void CallStatic(string method, params object[] args) { Debug.Log("Java: " + m_Class + "." + method + "(" + Args(args) + ")"); }
         public void Dispose() { }
     }
 

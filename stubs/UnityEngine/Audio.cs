@@ -11,8 +11,8 @@ namespace UnityEngine
     {
         float m_EndTime = -1f;
         public AudioClip clip;
-        public bool loop, playOnAwake = true, mute;
-        public float volume = 1f, spatialBlend, maxDistance = 500f, minDistance = 1f, dopplerLevel = 1f, pitch = 1f;
+        public bool loop, playOnAwake = true;
+        public float volume = 1f, spatialBlend, maxDistance = 500f, minDistance = 1f, dopplerLevel = 1f;
         public bool isPlaying { get { return m_EndTime >= 0 && (loop || Time.realtimeSinceStartup < m_EndTime); } }
         public void Play()
         {
@@ -20,8 +20,6 @@ namespace UnityEngine
             Debug.Log("Sound: " + clip.name);
             m_EndTime = Time.realtimeSinceStartup + clip.length;
         }
-        public void PlayOneShot(AudioClip c) { if (c != null) Debug.Log("Sound: " + c.name); }
         public void Stop() { m_EndTime = -1f; }
-        public void Pause() { m_EndTime = -1f; }
     }
 }

@@ -7,25 +7,23 @@ using System.IO;
 
 namespace UnityEngine
 {
-    public enum SystemLanguage { Afrikaans = 0, Chinese = 6, English = 10, French = 14, German = 15, Japanese = 22, Korean = 23, Unknown = 42 }
-    public enum RuntimePlatform { Android, IPhonePlayer, WindowsEditor, OSXEditor }
-    public enum KeyCode { None, Escape, Space, Return, Menu }
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+    public enum SystemLanguage { English = 10, Korean = 23, Unknown = 42 }
+    public enum RuntimePlatform { Android, IPhonePlayer }
+    public enum KeyCode { Escape }
+    public enum TouchPhase { Began }
 
     public static class Time
     {
         public static float time { get; private set; }
         public static float deltaTime { get { return s_InFixed ? fixedDeltaTime * timeScale : s_Delta; } }
-        public static float unscaledDeltaTime { get; private set; }
         public static float realtimeSinceStartup { get; private set; }
         public static float fixedDeltaTime = 0.02f;
         public static float timeScale = 1f;
-        public static int frameCount { get { return Engine.FrameCount; } }
         static float s_Delta;
         internal static bool s_InFixed;
         internal static void Advance(float dt)
         {
-            unscaledDeltaTime = dt; realtimeSinceStartup += dt;
+            realtimeSinceStartup += dt;
             s_Delta = dt * timeScale; time += s_Delta;
         }
         internal static void Reset() { time = 0; s_Delta = 0; realtimeSinceStartup = 0; timeScale = 1f; fixedDeltaTime = 0.02f; }
@@ -35,7 +33,6 @@ namespace UnityEngine
     {
         public Vector2 position;
         public TouchPhase phase;
-        public int fingerId;
     }
 
     public static class Input
@@ -47,7 +44,6 @@ namespace UnityEngine
         public static int touchCount { get { return s_Touches.Count; } }
         public static Touch GetTouch(int i) { return s_Touches[i]; }
         public static bool GetMouseButtonDown(int button) { return button == 0 && s_MouseDown; }
-        public static bool GetMouseButton(int button) { return button == 0 && s_MouseDown; }
         public static bool GetKeyDown(KeyCode key) { return s_Keys.Contains(key); }
 
         /// <summary>A touch and a mouse press at the screen point, for the next frame (the host's tap).</summary>
@@ -66,7 +62,6 @@ namespace UnityEngine
     {
         public static int width { get { return 1080; } }
         public static int height { get { return 1920; } }
-        public static int sleepTimeout { get; set; }
     }
 
     public static class Debug
@@ -74,10 +69,8 @@ namespace UnityEngine
         /// <summary>Where the log goes; the host prints it.</summary>
         public static TextWriter Out = Console.Out;
         public static void Log(object message) { Out.WriteLine(message); }
-        public static void Log(object message, Object context) { Log(message); }
         public static void LogWarning(object message) { Out.WriteLine("Warning: " + message); }
         public static void LogError(object message) { Out.WriteLine("Error: " + message); }
-        public static void LogException(Exception e) { LogError(e); }
         public static void Break() { }
     }
 
@@ -86,7 +79,6 @@ namespace UnityEngine
         readonly string m_Text;
         public TextAsset(string text) { m_Text = text; }
         public string text { get { return m_Text; } }
-        public byte[] bytes { get { return System.Text.Encoding.UTF8.GetBytes(m_Text); } }
     }
 
     public static class Resources
@@ -109,16 +101,12 @@ namespace UnityEngine
             if (path.StartsWith("Sound/")) return new AudioClip { name = path };
             return null;
         }
-        public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
         public static void UnloadAsset(Object asset) { }
-        public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation { isDone = true }; }
     }
 
     public class AsyncOperation : YieldInstruction
     {
         public bool isDone { get; internal set; }
-        public float progress { get { return isDone ? 1f : 0f; } }
-        public bool allowSceneActivation { get; set; } = true;
     }
 
     public static class Application
@@ -129,8 +117,6 @@ namespace UnityEngine
         public static bool QuitRequested;
         public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
         public static string loadedLevelName { get { return s_LoadedLevel; } }
-        public static bool isPlaying { get { return true; } }
-        public static int targetFrameRate { get; set; }
         public static string dataPath { get { return Path.Combine(AppContext.BaseDirectory, "Data"); } }
         public static string persistentDataPath
         {
@@ -216,22 +202,10 @@ namespace UnityEngine
         }
 
         public static void SetInt(string key, int value) { Values[key] = "i" + value.ToString(CultureInfo.InvariantCulture); }
-        public static void SetFloat(string key, float value) { Values[key] = "f" + value.ToString("R", CultureInfo.InvariantCulture); }
-        public static void SetString(string key, string value) { Values[key] = "s" + value; }
         public static int GetInt(string key, int defaultValue = 0)
         {
             return Values.TryGetValue(key, out string v) && v[0] == 'i' ? int.Parse(v.Substring(1), CultureInfo.InvariantCulture) : defaultValue;
         }
-        public static float GetFloat(string key, float defaultValue = 0f)
-        {
-            return Values.TryGetValue(key, out string v) && v[0] == 'f' ? float.Parse(v.Substring(1), CultureInfo.InvariantCulture) : defaultValue;
-        }
-        public static string GetString(string key, string defaultValue = "")
-        {
-            return Values.TryGetValue(key, out string v) && v[0] == 's' ? v.Substring(1) : defaultValue;
-        }
-        public static bool HasKey(string key) { return Values.ContainsKey(key); }
-        public static void DeleteKey(string key) { Values.Remove(key); }
         public static void DeleteAll() { Values.Clear(); }
         public static void Save()
         {
@@ -245,20 +219,16 @@ namespace UnityEngine
     {
         public WWW(string url)
         {
-            this.url = url;
             string root = Environment.GetEnvironmentVariable("GAME_WWW_ROOT");
             int scheme = url.IndexOf("://", StringComparison.Ordinal);
             string rel = scheme < 0 ? url : url.Substring(scheme + 3);
             string file = string.IsNullOrEmpty(root) ? null : Path.Combine(root, rel.Split('?')[0]);
-            if (file != null && File.Exists(file)) { text = File.ReadAllText(file); bytes = File.ReadAllBytes(file); }
-            else { text = ""; bytes = new byte[0]; error = "Could not resolve host: " + url; }
+            if (file != null && File.Exists(file)) { text = File.ReadAllText(file); }
+            else { text = ""; error = "Could not resolve host: " + url; }
         }
-        public string url { get; private set; }
         public bool isDone { get { return true; } }
         public string text { get; private set; }
-        public byte[] bytes { get; private set; }
         public string error { get; private set; }
-        public float progress { get { return 1f; } }
         public void Dispose() { }
     }
 }

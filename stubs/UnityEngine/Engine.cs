@@ -414,10 +414,6 @@ namespace UnityEngine
         {
             s_Invokes.RemoveAll(e => e.target == mb && (method == null || e.method == method));
         }
-        internal static bool IsInvoking(MonoBehaviour mb, string method)
-        {
-            return s_Invokes.Exists(e => e.target == mb && e.method == method);
-        }
         static void RunInvokes()
         {
             foreach (InvokeEntry e in s_Invokes.ToArray())
@@ -436,14 +432,12 @@ namespace UnityEngine
     {
         internal enum Phase { Update, Fixed, EndOfFrame }
         internal readonly MonoBehaviour m_Owner;
-        internal readonly IEnumerator m_Root;
-        internal string m_Name;
         internal bool m_Done;
         readonly Stack<IEnumerator> m_Stack = new Stack<IEnumerator>();
         object m_Wait;
         int m_Frame;
 
-        internal Coroutine(MonoBehaviour owner, IEnumerator routine) { m_Owner = owner; m_Root = routine; m_Stack.Push(routine); }
+        internal Coroutine(MonoBehaviour owner, IEnumerator routine) { m_Owner = owner; m_Stack.Push(routine); }
 
         internal void Stop() { m_Done = true; Engine.Forget(this); }
 

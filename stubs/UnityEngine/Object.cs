@@ -8,7 +8,7 @@ using System.Reflection;
 namespace UnityEngine
 {
     public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
-    public enum HideFlags { None = 0, HideAndDontSave = 61 }
+    public enum HideFlags { HideAndDontSave = 61 }
 
     public class Object
     {
@@ -38,7 +38,6 @@ namespace UnityEngine
             GameObject go = obj as GameObject ?? (obj as Component)?.gameObject;
             if (go != null) go.transform.root.gameObject.m_KeepOnLoad = true;
         }
-        public static T Instantiate<T>(T original) where T : Object { return (T)Engine.Instantiate(original); }
         public static Object Instantiate(Object original) { return Engine.Instantiate(original); }
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
         {
@@ -47,22 +46,15 @@ namespace UnityEngine
             t.position = position; t.rotation = rotation;
             return o;
         }
-        public static T FindObjectOfType<T>() where T : Object
-        {
-            foreach (GameObject go in Engine.AllObjects())
-                if (go.activeInHierarchy) { T c = go.GetComponent(typeof(T)) as T; if (c != null) return c; }
-            return null;
-        }
     }
 
     public class GameObject : Object
     {
         internal readonly List<Component> m_Components = new List<Component>();
-        internal bool m_ActiveSelf = true, m_KeepOnLoad, m_IsPrefab, m_Awoken;
+        internal bool m_ActiveSelf = true, m_KeepOnLoad, m_IsPrefab;
         public string tag = "Untagged";
         public int layer;
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, false) { }
         internal GameObject(string name, bool prefab)
         {
@@ -73,7 +65,6 @@ namespace UnityEngine
         }
 
         public Transform transform { get { return (Transform)m_Components[0]; } }
-        public GameObject gameObject { get { return this; } }
         public bool activeSelf { get { return m_ActiveSelf; } }
         public bool activeInHierarchy
         {
@@ -84,7 +75,6 @@ namespace UnityEngine
                 return p == null || p.gameObject.activeInHierarchy;
             }
         }
-        public bool isStatic { get; set; }
 
         public void SetActive(bool value)
         {
@@ -124,22 +114,8 @@ namespace UnityEngine
             foreach (Component c in m_Components) if (!c.m_Destroyed && c is T t) l.Add(t);
             return l.ToArray();
         }
-        public T GetComponentInChildren<T>()
-        {
-            foreach (GameObject g in Engine.Tree(this))
-                if (g.activeInHierarchy) { T c = g.GetComponent<T>(); if (c != null) return c; }
-            return default(T);
-        }
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false)
-        {
-            List<T> l = new List<T>();
-            foreach (GameObject g in Engine.Tree(this))
-                if (includeInactive || g.activeInHierarchy) l.AddRange(g.GetComponents<T>());
-            return l.ToArray();
-        }
 
         public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-        public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
         public void SendMessage(string methodName, object value, SendMessageOptions options)
         {
             bool found = false;
@@ -147,10 +123,6 @@ namespace UnityEngine
                 if (c is MonoBehaviour mb && !mb.m_Destroyed && Engine.Call(mb, methodName, value == null ? null : new object[] { value }, true)) found = true;
             if (!found && options == SendMessageOptions.RequireReceiver)
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
-        }
-        public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            foreach (GameObject g in Engine.Tree(this)) if (g.activeInHierarchy) g.SendMessage(methodName, value, SendMessageOptions.DontRequireReceiver);
         }
 
         public static GameObject Find(string name)
@@ -162,12 +134,6 @@ namespace UnityEngine
             }
             return null;
         }
-        public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-        public static GameObject FindGameObjectWithTag(string tag)
-        {
-            foreach (GameObject g in Engine.AllObjects()) if (g.activeInHierarchy && g.tag == tag) return g;
-            return null;
-        }
     }
 
     public class Component : Object
@@ -175,17 +141,9 @@ namespace UnityEngine
         internal GameObject m_GameObject;
         public GameObject gameObject { get { return m_GameObject; } }
         public Transform transform { get { return m_GameObject.transform; } }
-        public string tag { get { return m_GameObject.tag; } set { m_GameObject.tag = value; } }
         public override string name { get { return m_GameObject.name; } set { m_GameObject.name = value; } }
         public T GetComponent<T>() { return m_GameObject.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return m_GameObject.GetComponent(type); }
-        public Component GetComponent(string type) { return m_GameObject.GetComponent(type); }
-        public T[] GetComponents<T>() { return m_GameObject.GetComponents<T>(); }
-        public T GetComponentInChildren<T>() { return m_GameObject.GetComponentInChildren<T>(); }
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return m_GameObject.GetComponentsInChildren<T>(includeInactive); }
-        public bool CompareTag(string t) { return m_GameObject.CompareTag(t); }
         public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { m_GameObject.SendMessage(methodName, value, options); }
-        public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { m_GameObject.BroadcastMessage(methodName, value, options); }
     }
 
     public class Behaviour : Component
@@ -210,8 +168,6 @@ namespace UnityEngine
         internal bool m_Awoken, m_Started;
         internal readonly List<Coroutine> m_Coroutines = new List<Coroutine>();
 
-        public bool useGUILayout { get; set; }
-
         public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
         public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
         public Coroutine StartCoroutine(string methodName, object value)
@@ -220,21 +176,11 @@ namespace UnityEngine
             if (m == null) { Debug.LogError("Coroutine '" + methodName + "' couldn't be started!"); return null; }
             object[] args = m.GetParameters().Length == 0 ? null : new object[] { value };
             Coroutine c = StartCoroutine((IEnumerator)m.Invoke(this, args));
-            if (c != null) c.m_Name = methodName;
             return c;
         }
-        public void StopCoroutine(string methodName) { foreach (Coroutine c in m_Coroutines.ToArray()) if (c.m_Name == methodName) c.Stop(); }
-        public void StopCoroutine(IEnumerator routine) { foreach (Coroutine c in m_Coroutines.ToArray()) if (c.m_Root == routine) c.Stop(); }
-        public void StopCoroutine(Coroutine routine) { if (routine != null) routine.Stop(); }
         public void StopAllCoroutines() { foreach (Coroutine c in m_Coroutines.ToArray()) c.Stop(); }
 
         public void Invoke(string methodName, float time) { Engine.AddInvoke(this, methodName, time, -1f); }
-        public void InvokeRepeating(string methodName, float time, float repeatRate) { Engine.AddInvoke(this, methodName, time, repeatRate); }
-        public void CancelInvoke() { Engine.CancelInvoke(this, null); }
-        public void CancelInvoke(string methodName) { Engine.CancelInvoke(this, methodName); }
-        public bool IsInvoking(string methodName) { return Engine.IsInvoking(this, methodName); }
-
-        public static void print(object message) { Debug.Log(message); }
     }
 
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
@@ -243,6 +189,4 @@ namespace UnityEngine
     public class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } }
     [AttributeUsage(AttributeTargets.Field)]
     public class SerializeField : Attribute { }
-    [AttributeUsage(AttributeTargets.Field)]
-    public class HideInInspector : Attribute { }
 }

@@ -12,7 +12,6 @@ namespace UnityEngine
     {
         bool m_Enabled = true;
         public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
-        public bool isTrigger;
     }
 
     public class BoxCollider : Collider
@@ -24,7 +23,6 @@ namespace UnityEngine
     public class BoxCollider2D : Component
     {
         public bool enabled = true;
-        public Vector2 size = Vector2.one;
     }
 
     public class Rigidbody : Component

@@ -4,11 +4,10 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum TextureFormat { RGB24, ARGB32, RGBA32 }
+    public enum TextureFormat { RGB24 }
 
     public class Camera : Behaviour
     {
-        public static Camera main { get { return Object.FindObjectOfType<Camera>(); } }
     }
 
     public class Shader : Object
@@ -21,7 +20,6 @@ namespace UnityEngine
     {
         public Material(Shader shader) { this.shader = shader; }
         public Shader shader;
-        public Texture mainTexture;
         readonly Dictionary<string, object> m_Values = new Dictionary<string, object>();
         public void SetTexture(string prop, Texture t) { m_Values[prop] = t; }
         public void SetFloat(string prop, float v) { m_Values[prop] = v; }
@@ -40,7 +38,6 @@ namespace UnityEngine
             "iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mP8/5+hHgAHggJ/PchI7wAAAABJRU5ErkJggg==");
         public Texture2D(int width, int height) { this.width = width; this.height = height; }
         public Texture2D(int width, int height, TextureFormat format, bool mipmap) : this(width, height) { }
-        public byte[] EncodeToPNG() { return BlankPng; }
     }
 
     public class RenderTexture : Texture { }
@@ -48,13 +45,11 @@ namespace UnityEngine
     public static class Graphics
     {
         public static void Blit(RenderTexture source, RenderTexture dest, Material mat) { }
-        public static void Blit(RenderTexture source, RenderTexture dest) { }
     }
 
     public static class SystemInfo
     {
         public static bool supportsImageEffects { get { return true; } }
-        public static string deviceUniqueIdentifier { get { return "local-device"; } }
     }
 
     public static class GUI
@@ -72,7 +67,6 @@ namespace UnityEngine
             s_Click = null;
             return true;
         }
-        public static void Label(Rect r, string text) { s_Drawn.Add(text); }
         internal static void EndFrame() { Buttons.Clear(); Buttons.AddRange(s_Drawn); s_Drawn.Clear(); s_Click = null; }
         internal static void Reset() { s_Drawn.Clear(); Buttons.Clear(); s_Click = null; }
     }
