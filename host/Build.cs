@@ -21,6 +21,9 @@ public static class Build
 
     public static T Add<T>(GameObject g) where T : Component { return g.AddComponent<T>(); }
 
+    /// <summary>A label, on an object of that name.</summary>
+    public static UILabel Label(string name, GameObject parent) { return Add<UILabel>(Obj(name, parent)); }
+
     /// <summary>A button: clicking it broadcasts the event (with the parameter, when given).</summary>
     public static GameObject Button(string evt, GameObject parent, string param = "", bool active = true)
     {

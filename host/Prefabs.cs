@@ -17,7 +17,7 @@ public static class Prefabs
             {
                 ZTGauge gauge = Add<ZTGauge>(g);
                 gauge.m_uiSlide = Add<UISlider>(Obj("m_uiSlide", g));
-                gauge.m_HpTotal = Add<UILabel>(Obj("m_HpTotal", g));
+                gauge.m_HpTotal = Label("m_HpTotal", g);
             });
             Prefab("Label_Dmg", g => { Add<ZTLabel>(g).m_uilabel = Add<UILabel>(g); });
             Prefab("RecordElement", g => Fill(Add<GRankElement>(g)).m_onOffLineCheck.spriteName = "online");

@@ -78,11 +78,11 @@ public static partial class Scenes
         m.m_PlayerGround = ground.transform;
 
         GameObject hud = Obj("HUD", game);
-        m.m_uiStage = Add<UILabel>(Obj("m_uiStage", hud));
-        m.m_uiTitleTxt = Add<UILabel>(Obj("m_uiTitleTxt", hud));
+        m.m_uiStage = Label("m_uiStage", hud);
+        m.m_uiTitleTxt = Label("m_uiTitleTxt", hud);
         m.m_Progressbar = Add<UIProgressBar>(Obj("m_Progressbar", hud));
         m.m_Progressbar.value = 0;
-        m.m_uiTotalTapCount = Add<UILabel>(Obj("m_uiTotalTapCount", hud));
+        m.m_uiTotalTapCount = Label("m_uiTotalTapCount", hud);
         m.m_Face = new UISprite[2];
         m.m_Face[0] = Add<UISprite>(Obj("m_Face0", hud));
         m.m_sprLife = new UISprite[2];
@@ -91,14 +91,14 @@ public static partial class Scenes
             m.m_sprLife[i] = Add<UISprite>(Obj("m_sprLife" + i, hud));
             m.m_sprLife[i].spriteName = "life";
         }
-        m.m_uiLifeCount = Add<UILabel>(Obj("m_uiLifeCount", hud));
+        m.m_uiLifeCount = Label("m_uiLifeCount", hud);
         GameObject coin = Obj("Coin", hud);
         ZTContGUI gui = Add<ZTContGUI>(coin);
         gui.m_FxCoin = Obj("m_FxCoin", coin);
         Add<UISprite>(gui.m_FxCoin).spriteName = "coin_fx";
-        m.m_uiCoin = Add<UILabel>(Obj("m_uiCoin", coin));
+        m.m_uiCoin = Label("m_uiCoin", coin);
         m.m_objPauseBtn = Button("OnPause", hud);
-        m.m_uiBombCount = Add<UILabel>(Obj("m_uiBombCount", Button("OnBomb", hud)));
+        m.m_uiBombCount = Label("m_uiBombCount", Button("OnBomb", hud));
         m.m_objWindLeft = Obj("m_objWindLeft", game);
         m.m_objWindRight = Obj("m_objWindRight", game);
         m.m_uiTexture = Add<UITexture>(Obj("m_uiTexture", game));
@@ -109,7 +109,7 @@ public static partial class Scenes
         m.m_objYouNeedUpGrade = Obj("m_objYouNeedUpGrade", game, false);
         m.m_sprArrow = Add<UISprite>(Obj("m_sprArrow", m.m_objYouNeedUpGrade));
         m.m_sprArrow.spriteName = "arrow";
-        m.m_uiUpGradeMsg = Add<UILabel>(Obj("m_uiUpGradeMsg", m.m_objYouNeedUpGrade));
+        m.m_uiUpGradeMsg = Label("m_uiUpGradeMsg", m.m_objYouNeedUpGrade);
 
         // Stages 1 to 5 wait on this panel for a first tap.
         m.m_objGameTutotial = Obj("m_objGameTutotial", game, false);
@@ -120,25 +120,25 @@ public static partial class Scenes
         Buttons(pause, "backToGame", "Ok_ExitGame");
         m.m_Face[1] = Add<UISprite>(Obj("m_Face1", pause));
         GameObject dmg = Button("OnZombieDmgLvUp", pause);
-        m.m_uiDMGLv = Add<UILabel>(Obj("m_uiDMGLv", dmg));
-        m.m_uiDMGValue = Add<UILabel>(Obj("m_uiDMGValue", dmg));
-        m.m_uiDMGCurrentLv = Add<UILabel>(Obj("m_uiDMGCurrentLv", dmg));
-        m.m_uiDMGNextLv = Add<UILabel>(Obj("m_uiDMGNextLv", dmg));
-        m.m_uiDMGNeedCoin = Add<UILabel>(Obj("m_uiDMGNeedCoin", dmg));
-        m.m_uiDMGWarnMsg = Add<UILabel>(Obj("m_uiDMGWarnMsg", dmg));
+        m.m_uiDMGLv = Label("m_uiDMGLv", dmg);
+        m.m_uiDMGValue = Label("m_uiDMGValue", dmg);
+        m.m_uiDMGCurrentLv = Label("m_uiDMGCurrentLv", dmg);
+        m.m_uiDMGNextLv = Label("m_uiDMGNextLv", dmg);
+        m.m_uiDMGNeedCoin = Label("m_uiDMGNeedCoin", dmg);
+        m.m_uiDMGWarnMsg = Label("m_uiDMGWarnMsg", dmg);
         m.m_objHandClick_Dmg = Obj("m_objHandClick_Dmg", dmg);
         GameObject sp = Button("OnZombieLvUp", pause);
-        m.m_uiSPLv = Add<UILabel>(Obj("m_uiSPLv", sp));
-        m.m_uiSPValue = Add<UILabel>(Obj("m_uiSPValue", sp));
-        m.m_uiSPCurrentLv = Add<UILabel>(Obj("m_uiSPCurrentLv", sp));
-        m.m_uiSPNextLv = Add<UILabel>(Obj("m_uiSPNextLv", sp));
-        m.m_uiSPNeedCoin = Add<UILabel>(Obj("m_uiSPNeedCoin", sp));
-        m.m_uiSPWarnMsg = Add<UILabel>(Obj("m_uiSPWarnMsg", sp));
+        m.m_uiSPLv = Label("m_uiSPLv", sp);
+        m.m_uiSPValue = Label("m_uiSPValue", sp);
+        m.m_uiSPCurrentLv = Label("m_uiSPCurrentLv", sp);
+        m.m_uiSPNextLv = Label("m_uiSPNextLv", sp);
+        m.m_uiSPNeedCoin = Label("m_uiSPNeedCoin", sp);
+        m.m_uiSPWarnMsg = Label("m_uiSPWarnMsg", sp);
         m.m_objHandClick_Sp = Obj("m_objHandClick_Sp", sp);
         GameObject bomb = Button("OnBuyCoinBomb", pause);
-        m.m_uiBombBuy = Add<UILabel>(Obj("m_uiBombBuy", bomb));
-        m.m_uiBombNeecCoin = Add<UILabel>(Obj("m_uiBombNeecCoin", bomb));
-        m.m_uiBombWarning = Add<UILabel>(Obj("m_uiBombWarning", bomb));
+        m.m_uiBombBuy = Label("m_uiBombBuy", bomb);
+        m.m_uiBombNeecCoin = Label("m_uiBombNeecCoin", bomb);
+        m.m_uiBombWarning = Label("m_uiBombWarning", bomb);
         m.m_uiBombWarning.text = "Not enough coins!";
 
         // The end-of-round popup, shown by Share after the screenshot.

@@ -60,7 +60,7 @@ public static partial class Scenes
         m.m_objUpdateBtn = Button("YouhaveUpdate", m.m_objListOfMenu);
 
         m.m_objPopUpExit = Obj("m_objPopUpExit", menu);
-        m.m_uiGameExit = Add<UILabel>(Obj("m_uiGameExit", m.m_objPopUpExit));
+        m.m_uiGameExit = Label("m_uiGameExit", m.m_objPopUpExit);
         m.m_uiOK = Add<UILabel>(Button("OnExitGameOk", m.m_objPopUpExit));
         Button("OnExitGameCancel", m.m_objPopUpExit);
 
@@ -107,8 +107,8 @@ public static partial class Scenes
         for (int i = 0; i < 4; i++)
         {
             m.m_objSinario[i] = Obj("m_objSinario" + i, story);
-            m.m_uiContent[i] = Add<UILabel>(Obj("m_uiContent" + i, m.m_objSinario[i]));
-            m.m_uiPressAnikey[i] = Add<UILabel>(Obj("m_uiPressAnikey" + i, m.m_objSinario[i]));
+            m.m_uiContent[i] = Label("m_uiContent" + i, m.m_objSinario[i]);
+            m.m_uiPressAnikey[i] = Label("m_uiPressAnikey" + i, m.m_objSinario[i]);
         }
     }
 
@@ -125,7 +125,7 @@ public static partial class Scenes
             GameObject stage = Button("OnStageNumber", m.m_objPannel, (i + 1).ToString());
             show.m_sprLockCheck[i] = Add<UISprite>(stage);
             Fill(Add<ZTStageStatus>(stage), ("m_sprStar", 3));
-            show.m_uiStageNumber[i] = Add<UILabel>(Obj("m_uiStageNumber" + i, stage));
+            show.m_uiStageNumber[i] = Label("m_uiStageNumber" + i, stage);
         }
         Buttons(list, "OnLeftArrow", "OnRightArrow", "OnBackToMenu");
     }
