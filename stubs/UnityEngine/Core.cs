@@ -15,7 +15,7 @@ namespace UnityEngine
     public static class Time
     {
         public static float time { get; private set; }
-        public static float deltaTime { get { return s_InFixed ? fixedDeltaTime * timeScale : s_Delta; } }
+        public static float deltaTime { get { return s_InFixed ? fixedDeltaTime : s_Delta; } }
         public static float realtimeSinceStartup { get; private set; }
         public static float fixedDeltaTime = 0.02f;
         public static float timeScale = 1f;
