@@ -214,6 +214,10 @@ namespace UnityEngine
             ResumeCoroutines(Coroutine.Phase.Update);
             RunInvokes();
             Broadcast("LateUpdate");
+            // the renderer: each camera's image effects get its (blank) picture
+            foreach (MonoBehaviour mb in LiveBehaviours())
+                if (mb.m_Started && mb.gameObject.GetComponent<Camera>() != null)
+                    Call(mb, "OnRenderImage", new object[] { new RenderTexture(), new RenderTexture() }, true);
             Broadcast("OnGUI");
             GUI.EndFrame();
             ResumeCoroutines(Coroutine.Phase.EndOfFrame);
