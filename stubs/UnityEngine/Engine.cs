@@ -42,7 +42,7 @@ namespace UnityEngine
         {
             s_Objects.Clear(); s_Coroutines.Clear(); s_TimedDestroy.Clear(); s_DestroyQueue.Clear(); s_Invokes.Clear();
             s_PendingLevel = null; s_PendingOps.Clear(); s_FixedAccumulator = 0; FrameCount = 0;
-            Time.Reset(); Input.Clear(); Resources.Reset(); PlayerPrefs.Reset(); Physics.Reset(); GUI.Reset();
+            Time.Reset(); Input.Clear(); PlayerPrefs.Reset(); Physics.Reset(); GUI.Reset();
             Application.Reset(); Building = false; BuildingPrefab = false;
         }
 
@@ -85,10 +85,14 @@ namespace UnityEngine
         {
             foreach (Component c in g.m_Components.ToArray())
             {
-                if (!(c is MonoBehaviour mb) || mb.m_Destroyed || !g.activeInHierarchy || newOnly && mb.m_Awoken) continue;
-                if (!mb.m_Awoken) { mb.m_Awoken = true; Call(mb, "Awake", null, false); }
-                if (mb.enabled && g.activeInHierarchy) Call(mb, "OnEnable", null, false);
+                if (c is MonoBehaviour mb && !mb.m_Destroyed && g.activeInHierarchy && !(newOnly && mb.m_Awoken)) Wake(mb);
             }
+        }
+        // Awake the first time, then OnEnable while the behaviour is enabled and its object active.
+        static void Wake(MonoBehaviour mb)
+        {
+            if (!mb.m_Awoken) { mb.m_Awoken = true; Call(mb, "Awake"); }
+            if (mb.enabled && !mb.m_Destroyed && mb.gameObject.activeInHierarchy) Call(mb, "OnEnable");
         }
         static void Disable(GameObject g)
         {
@@ -96,16 +100,13 @@ namespace UnityEngine
             {
                 if (!(c is MonoBehaviour mb) || mb.m_Destroyed) continue;
                 mb.StopAllCoroutines();
-                if (mb.m_Awoken && mb.enabled) Call(mb, "OnDisable", null, false);
+                if (mb.m_Awoken && mb.enabled) Call(mb, "OnDisable");
             }
         }
 
         internal static void ComponentAdded(Component c)
         {
-            if (Building || c.m_GameObject.m_IsPrefab || !(c is MonoBehaviour mb) || !c.m_GameObject.activeInHierarchy) return;
-            mb.m_Awoken = true;
-            Call(mb, "Awake", null, false);
-            if (mb.enabled && !mb.m_Destroyed) Call(mb, "OnEnable", null, false);
+            if (!Building && c is MonoBehaviour mb && c.m_GameObject.activeInHierarchy) Wake(mb);
         }
 
         /// <summary>Sends Awake and OnEnable to every active object built since Building was set.</summary>
@@ -144,7 +145,7 @@ namespace UnityEngine
 
         /// <summary>Calls the named method on the behaviour, with the arguments when it takes them.
         /// A method returning IEnumerator runs as a coroutine. False when there is no such method.</summary>
-        public static bool Call(MonoBehaviour mb, string name, object[] args, bool passArgs)
+        internal static bool Call(MonoBehaviour mb, string name, object[] args = null)
         {
             MethodInfo m = FindMethod(mb.GetType(), name);
             if (m == null) return false;
@@ -178,13 +179,13 @@ namespace UnityEngine
         static void Broadcast(string message)
         {
             foreach (MonoBehaviour mb in LiveBehaviours())
-                if (mb.m_Started && mb.enabled && mb.gameObject.activeInHierarchy && !mb.m_Destroyed) Call(mb, message, null, false);
+                if (mb.m_Started) Call(mb, message);
         }
 
-        /// <summary>Sends a message to every live behaviour, started or not (OnApplicationQuit, ...).</summary>
-        public static void SendToAll(string message, object arg = null)
+        /// <summary>Sends a message to every live behaviour, started or not (OnApplicationQuit).</summary>
+        internal static void SendToAll(string message)
         {
-            foreach (MonoBehaviour mb in LiveBehaviours()) Call(mb, message, arg == null ? null : new[] { arg }, true);
+            foreach (MonoBehaviour mb in LiveBehaviours()) Call(mb, message);
         }
 
         // ---- frame ----------------------------------------------------------------------------
@@ -205,7 +206,7 @@ namespace UnityEngine
                 s_FixedAccumulator -= Time.fixedDeltaTime;
                 Time.s_InFixed = true;
                 Broadcast("FixedUpdate");
-                Physics.Step(Time.fixedDeltaTime, LiveBehaviours);
+                Physics.Step(Time.fixedDeltaTime);
                 Time.s_InFixed = false;
                 ResumeCoroutines(Coroutine.Phase.Fixed);
             }
@@ -217,7 +218,7 @@ namespace UnityEngine
             // the renderer: each camera's image effects get its (blank) picture
             foreach (MonoBehaviour mb in LiveBehaviours())
                 if (mb.m_Started && mb.gameObject.GetComponent<Camera>() != null)
-                    Call(mb, "OnRenderImage", new object[] { new RenderTexture(), new RenderTexture() }, true);
+                    Call(mb, "OnRenderImage", new object[] { new RenderTexture(), new RenderTexture() });
             Broadcast("OnGUI");
             GUI.EndFrame();
             ResumeCoroutines(Coroutine.Phase.EndOfFrame);
@@ -231,7 +232,7 @@ namespace UnityEngine
         public static void StartPending()
         {
             foreach (MonoBehaviour mb in LiveBehaviours())
-                if (!mb.m_Started && !mb.m_Destroyed) { mb.m_Started = true; Call(mb, "Start", null, false); }
+                if (!mb.m_Started && !mb.m_Destroyed) { mb.m_Started = true; Call(mb, "Start"); }
         }
 
         static void FlushDestroy()
@@ -294,10 +295,10 @@ namespace UnityEngine
         {
             if (c is MonoBehaviour mb)
             {
-                if (alone && mb.m_Awoken && mb.enabled && c.m_GameObject.activeInHierarchy) Call(mb, "OnDisable", null, false);
+                if (alone && mb.m_Awoken && mb.enabled && c.m_GameObject.activeInHierarchy) Call(mb, "OnDisable");
                 mb.StopAllCoroutines();
                 CancelInvoke(mb, null);
-                if (mb.m_Awoken) Call(mb, "OnDestroy", null, false);
+                if (mb.m_Awoken) Call(mb, "OnDestroy");
             }
             c.m_Destroyed = true;
             if (alone) c.m_GameObject.m_Components.Remove(c);
@@ -425,7 +426,7 @@ namespace UnityEngine
                 if (e.due > Time.time || !s_Invokes.Contains(e)) continue;
                 if (e.target == null) { s_Invokes.Remove(e); continue; }
                 if (e.repeat > 0) e.due += e.repeat; else s_Invokes.Remove(e);
-                if (e.target.isActiveAndEnabled) Call(e.target, e.method, null, false);
+                if (e.target.isActiveAndEnabled) Call(e.target, e.method);
             }
         }
     }

@@ -120,7 +120,7 @@ namespace UnityEngine
         {
             bool found = false;
             foreach (Component c in m_Components.ToArray())
-                if (c is MonoBehaviour mb && !mb.m_Destroyed && Engine.Call(mb, methodName, value == null ? null : new object[] { value }, true)) found = true;
+                if (c is MonoBehaviour mb && !mb.m_Destroyed && Engine.Call(mb, methodName, value == null ? null : new object[] { value })) found = true;
             if (!found && options == SendMessageOptions.RequireReceiver)
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
         }
@@ -157,7 +157,7 @@ namespace UnityEngine
                 if (m_Enabled == value) return;
                 m_Enabled = value;
                 if (this is MonoBehaviour mb && m_GameObject != null && m_GameObject.activeInHierarchy && mb.m_Awoken)
-                    Engine.Call(mb, value ? "OnEnable" : "OnDisable", null, false);
+                    Engine.Call(mb, value ? "OnEnable" : "OnDisable");
             }
         }
         public bool isActiveAndEnabled { get { return m_Enabled && m_GameObject.activeInHierarchy; } }
@@ -175,8 +175,7 @@ namespace UnityEngine
             MethodInfo m = Engine.FindMethod(GetType(), methodName);
             if (m == null) { Debug.LogError("Coroutine '" + methodName + "' couldn't be started!"); return null; }
             object[] args = m.GetParameters().Length == 0 ? null : new object[] { value };
-            Coroutine c = StartCoroutine((IEnumerator)m.Invoke(this, args));
-            return c;
+            return StartCoroutine((IEnumerator)m.Invoke(this, args));
         }
         public void StopAllCoroutines() { foreach (Coroutine c in m_Coroutines.ToArray()) c.Stop(); }
 

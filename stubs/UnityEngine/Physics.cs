@@ -10,8 +10,7 @@ namespace UnityEngine
 
     public class Collider : Component
     {
-        bool m_Enabled = true;
-        public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
+        public bool enabled = true;
     }
 
     public class BoxCollider : Collider
@@ -45,9 +44,9 @@ namespace UnityEngine
         static readonly HashSet<(BoxCollider, BoxCollider)> s_Touching = new HashSet<(BoxCollider, BoxCollider)>();
         internal static void Reset() { s_Touching.Clear(); gravity = new Vector3(0, -9.81f, 0); }
 
-        internal static void Step(float dt, Func<IEnumerable<MonoBehaviour>> live)
+        internal static void Step(float dt)
         {
-            List<BoxCollider> boxes = new List<BoxCollider>();
+            List<BoxCollider> colliders = new List<BoxCollider>();
             foreach (GameObject g in Engine.AllObjects())
             {
                 if (!g.activeInHierarchy) continue;
@@ -57,15 +56,17 @@ namespace UnityEngine
                     if (rb.useGravity) rb.velocity += gravity * dt;
                     g.transform.position += rb.velocity * dt;
                 }
-                foreach (Component c in g.m_Components) if (c is BoxCollider b && b.enabled && !b.m_Destroyed) boxes.Add(b);
+                foreach (Component c in g.m_Components) if (c is BoxCollider b && b.enabled && !b.m_Destroyed) colliders.Add(b);
             }
+            // each world box once, after the bodies have moved
+            var boxes = colliders.ConvertAll(b => (box: b, center: b.transform.TransformPoint(b.center), half: Half(b)));
             HashSet<(BoxCollider, BoxCollider)> now = new HashSet<(BoxCollider, BoxCollider)>();
             List<(BoxCollider, BoxCollider)> entered = new List<(BoxCollider, BoxCollider)>();
             for (int i = 0; i < boxes.Count; i++)
                 for (int j = i + 1; j < boxes.Count; j++)
                 {
-                    if (boxes[i].gameObject == boxes[j].gameObject || !Overlap(boxes[i], boxes[j])) continue;
-                    var pair = (boxes[i], boxes[j]);
+                    if (boxes[i].box.gameObject == boxes[j].box.gameObject || !Overlap(boxes[i], boxes[j])) continue;
+                    var pair = (boxes[i].box, boxes[j].box);
                     now.Add(pair);
                     if (!s_Touching.Contains(pair)) entered.Add(pair);
                 }
@@ -79,11 +80,9 @@ namespace UnityEngine
             }
         }
 
-        static bool Overlap(BoxCollider a, BoxCollider b)
+        static bool Overlap((BoxCollider box, Vector3 center, Vector3 half) a, (BoxCollider box, Vector3 center, Vector3 half) b)
         {
-            Vector3 ca = a.transform.TransformPoint(a.center), cb = b.transform.TransformPoint(b.center);
-            Vector3 ha = Half(a), hb = Half(b);
-            return Math.Abs(ca.x - cb.x) <= ha.x + hb.x && Math.Abs(ca.y - cb.y) <= ha.y + hb.y;
+            return Math.Abs(a.center.x - b.center.x) <= a.half.x + b.half.x && Math.Abs(a.center.y - b.center.y) <= a.half.y + b.half.y;
         }
         static Vector3 Half(BoxCollider b)
         {
