@@ -89,8 +89,6 @@ namespace UnityEngine
 
         /// <summary>Makes a prefab loadable under the path (the host's prefabs).</summary>
         public static void RegisterPrefab(string path, GameObject prefab) { s_Prefabs[path] = prefab; }
-        internal static void Reset() { }
-
         public static Object Load(string path) { return Load(path, typeof(Object)); }
         public static Object Load(string path, Type type)
         {
@@ -169,48 +167,37 @@ namespace UnityEngine
 
     public static class PlayerPrefs
     {
-        static Dictionary<string, string> s_Values;
+        // the game stores ints only: a "key<TAB>value" line each
+        static Dictionary<string, int> s_Values;
         static string FilePath { get { return Path.Combine(Application.persistentDataPath, "playerprefs.txt"); } }
         internal static void Reset() { s_Values = null; }
 
-        static Dictionary<string, string> Values
+        static Dictionary<string, int> Values
         {
             get
             {
                 if (s_Values != null) return s_Values;
-                s_Values = new Dictionary<string, string>();
+                s_Values = new Dictionary<string, int>();
                 if (File.Exists(FilePath))
                     foreach (string line in File.ReadAllLines(FilePath))
                     {
-                        int tab = line.IndexOf('\t');
-                        if (tab > 0) s_Values[Unescape(line.Substring(0, tab))] = Unescape(line.Substring(tab + 1));
+                        int tab = line.LastIndexOf('\t');
+                        if (tab > 0) s_Values[line.Substring(0, tab)] = int.Parse(line.Substring(tab + 1), CultureInfo.InvariantCulture);
                     }
                 return s_Values;
             }
         }
-        static string Escape(string s) { return s.Replace("\\", "\\\\").Replace("\t", "\\t").Replace("\n", "\\n").Replace("\r", "\\r"); }
-        static string Unescape(string s)
-        {
-            System.Text.StringBuilder b = new System.Text.StringBuilder();
-            for (int i = 0; i < s.Length; i++)
-            {
-                if (s[i] != '\\' || i + 1 == s.Length) { b.Append(s[i]); continue; }
-                char c = s[++i];
-                b.Append(c == 't' ? '\t' : c == 'n' ? '\n' : c == 'r' ? '\r' : c);
-            }
-            return b.ToString();
-        }
 
-        public static void SetInt(string key, int value) { Values[key] = "i" + value.ToString(CultureInfo.InvariantCulture); }
+        public static void SetInt(string key, int value) { Values[key] = value; }
         public static int GetInt(string key, int defaultValue = 0)
         {
-            return Values.TryGetValue(key, out string v) && v[0] == 'i' ? int.Parse(v.Substring(1), CultureInfo.InvariantCulture) : defaultValue;
+            return Values.TryGetValue(key, out int v) ? v : defaultValue;
         }
         public static void DeleteAll() { Values.Clear(); }
         public static void Save()
         {
             List<string> lines = new List<string>();
-            foreach (KeyValuePair<string, string> kv in Values) lines.Add(Escape(kv.Key) + "\t" + Escape(kv.Value));
+            foreach (KeyValuePair<string, int> kv in Values) lines.Add(kv.Key + "\t" + kv.Value.ToString(CultureInfo.InvariantCulture));
             File.WriteAllLines(FilePath, lines);
         }
     }
