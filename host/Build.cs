@@ -24,6 +24,14 @@ public static class Build
     /// <summary>A label, on an object of that name.</summary>
     public static UILabel Label(string name, GameObject parent) { return Add<UILabel>(Obj(name, parent)); }
 
+    /// <summary>A sprite, on an object of that name.</summary>
+    public static UISprite Sprite(string name, GameObject parent, string sprite = "")
+    {
+        UISprite s = Add<UISprite>(Obj(name, parent));
+        s.spriteName = sprite;
+        return s;
+    }
+
     /// <summary>A button: clicking it broadcasts the event (with the parameter, when given).</summary>
     public static GameObject Button(string evt, GameObject parent, string param = "", bool active = true)
     {

@@ -46,8 +46,8 @@ public static partial class Scenes
                 Add<BoxCollider>(brick).size = new Vector3(270, 270, 1);
                 BrickElement e = Add<BrickElement>(brick);
                 e.m_sprMainBox = box;
-                e.m_SkelFace = Add<UISprite>(Obj("m_SkelFace", brick));
-                e.m_SkeLv = Add<UISprite>(Obj("m_SkeLv", brick));
+                e.m_SkelFace = Sprite("m_SkelFace", brick);
+                e.m_SkeLv = Sprite("m_SkeLv", brick);
                 p.m_objBricks[b] = brick;
             }
             maker.m_objBrickArray[r] = row;
@@ -84,18 +84,16 @@ public static partial class Scenes
         m.m_Progressbar.value = 0;
         m.m_uiTotalTapCount = Label("m_uiTotalTapCount", hud);
         m.m_Face = new UISprite[2];
-        m.m_Face[0] = Add<UISprite>(Obj("m_Face0", hud));
+        m.m_Face[0] = Sprite("m_Face0", hud);
         m.m_sprLife = new UISprite[2];
         for (int i = 0; i < 2; i++)
         {
-            m.m_sprLife[i] = Add<UISprite>(Obj("m_sprLife" + i, hud));
-            m.m_sprLife[i].spriteName = "life";
+            m.m_sprLife[i] = Sprite("m_sprLife" + i, hud, "life");
         }
         m.m_uiLifeCount = Label("m_uiLifeCount", hud);
         GameObject coin = Obj("Coin", hud);
         ZTContGUI gui = Add<ZTContGUI>(coin);
-        gui.m_FxCoin = Obj("m_FxCoin", coin);
-        Add<UISprite>(gui.m_FxCoin).spriteName = "coin_fx";
+        gui.m_FxCoin = Sprite("m_FxCoin", coin, "coin_fx").gameObject;
         m.m_uiCoin = Label("m_uiCoin", coin);
         m.m_objPauseBtn = Button("OnPause", hud);
         m.m_uiBombCount = Label("m_uiBombCount", Button("OnBomb", hud));
@@ -107,8 +105,7 @@ public static partial class Scenes
 
         // "You can level up" (and the tutorial's hint) with its arrow.
         m.m_objYouNeedUpGrade = Obj("m_objYouNeedUpGrade", game, false);
-        m.m_sprArrow = Add<UISprite>(Obj("m_sprArrow", m.m_objYouNeedUpGrade));
-        m.m_sprArrow.spriteName = "arrow";
+        m.m_sprArrow = Sprite("m_sprArrow", m.m_objYouNeedUpGrade, "arrow");
         m.m_uiUpGradeMsg = Label("m_uiUpGradeMsg", m.m_objYouNeedUpGrade);
 
         // Stages 1 to 5 wait on this panel for a first tap.
@@ -118,7 +115,7 @@ public static partial class Scenes
         // The pause popup: resume, exit, and the upgrades and bombs bought with coins.
         GameObject pause = m.m_objPopUp_Pause = Obj("m_objPopUp_Pause", game, false);
         Buttons(pause, "backToGame", "Ok_ExitGame");
-        m.m_Face[1] = Add<UISprite>(Obj("m_Face1", pause));
+        m.m_Face[1] = Sprite("m_Face1", pause);
         GameObject dmg = Button("OnZombieDmgLvUp", pause);
         m.m_uiDMGLv = Label("m_uiDMGLv", dmg);
         m.m_uiDMGValue = Label("m_uiDMGValue", dmg);

@@ -13,8 +13,7 @@ public static partial class Scenes
         m.m_objFXStar = new GameObject[3];
         for (int i = 0; i < 3; i++)
         {
-            m.m_objStar[i] = Obj("m_objStar" + i, clear);
-            Add<UISprite>(m.m_objStar[i]).spriteName = "star";
+            m.m_objStar[i] = Sprite("m_objStar" + i, clear, "star").gameObject;
             m.m_objFXStar[i] = Obj("m_objFXStar" + i, clear);
             Add<SleepTime>(m.m_objFXStar[i]).sleepTime = 1f;
         }
@@ -43,8 +42,7 @@ public static partial class Scenes
         GRankListUIGrid list = Add<GRankListUIGrid>(grid);
         list.m_grid = Add<UIGrid>(grid);
         list.m_PanelDragger = Add<UIScrollView>(view);
-        list.m_LoadingBar = Add<UISprite>(Obj("m_LoadingBar", rank));
-        list.m_LoadingBar.spriteName = "loading";
+        list.m_LoadingBar = Sprite("m_LoadingBar", rank, "loading");
 
         list.m_objMyRank = Obj("m_objMyRank", rank);
         Fill(Add<GMyRank>(list.m_objMyRank)).m_onOffLineCheck.spriteName = "online";

@@ -17,7 +17,7 @@ public static partial class Scenes
         m.m_uiCurrentMyCoin = Label("m_uiCurrentMyCoin", shop);
         m.DebugMsg = Label("DebugMsg", shop);
         m.m_sprSelectedChr = new UISprite[3];
-        for (int i = 0; i < 3; i++) m.m_sprSelectedChr[i] = Add<UISprite>(Obj("m_sprSelectedChr" + i, shop));
+        for (int i = 0; i < 3; i++) m.m_sprSelectedChr[i] = Sprite("m_sprSelectedChr" + i, shop);
 
         // speed and damage upgrades, bought with coins or stepped for free
         GameObject speed = Obj("Speed", shop);
@@ -27,7 +27,7 @@ public static partial class Scenes
         m.m_uiNextlv = Label("m_uiNextlv", speed);
         m.m_uiNeedCoin = Label("m_uiNeedCoin", speed);
         m.m_uiNeedCoinMsg = Label("m_uiNeedCoinMsg", speed);
-        m.m_objHandClick_Sp = ShopHand("m_objHandClick_Sp", Button("OnZombieLvUp", speed));
+        m.m_objHandClick_Sp = Sprite("m_objHandClick_Sp", Button("OnZombieLvUp", speed), "hand").gameObject;
         Buttons(speed, "LvUp", "LvDown");
 
         GameObject dmg = Obj("Damage", shop);
@@ -37,7 +37,7 @@ public static partial class Scenes
         m.m_uiNextlvDmg = Label("m_uiNextlvDmg", dmg);
         m.m_uiNeedCoinDmg = Label("m_uiNeedCoinDmg", dmg);
         m.m_uiNeedCoinDmgMsg = Label("m_uiNeedCoinDmgMsg", dmg);
-        m.m_objHandClick_Dmg = ShopHand("m_objHandClick_Dmg", Button("OnZombieDmgLvUp", dmg));
+        m.m_objHandClick_Dmg = Sprite("m_objHandClick_Dmg", Button("OnZombieDmgLvUp", dmg), "hand").gameObject;
         Buttons(dmg, "LvUp_Dmg", "LvDown_Dmg");
 
         // bombs, ads, purchases
@@ -70,11 +70,10 @@ public static partial class Scenes
         {
             GameObject chr = Button("OnChrBuy", m.m_objBuyChrList, (i + 1).ToString());
             Add<UISprite>(chr).spriteName = "head_0" + (i + 2);
-            m.m_sprCoin[i] = Add<UISprite>(Obj("m_sprCoin" + i, chr));
+            m.m_sprCoin[i] = Sprite("m_sprCoin" + i, chr);
             m.m_uiPrice[i] = Label("m_uiPrice" + i, chr);
             m.m_uiPrice[i].text = i < 2 ? "$0.99" : "$1.99";
-            m.m_sprLock[i] = Add<UISprite>(Obj("m_sprLock" + i, chr));
-            m.m_sprLock[i].spriteName = "lock";
+            m.m_sprLock[i] = Sprite("m_sprLock" + i, chr, "lock");
         }
         Button("BuyChrListExit", m.m_objBuyChrList);
         m.m_objBuySelectedChr = Obj("m_objBuySelectedChr", shop);
@@ -95,12 +94,5 @@ public static partial class Scenes
         m.m_objLanguagePopUp = Obj("m_objLanguagePopUp", shop);
         m.m_uiLangTitle = Label("m_uiLangTitle", m.m_objLanguagePopUp);
         Buttons(m.m_objLanguagePopUp, "KoreanBtn", "EnglishBtn", "OnExit_language");
-    }
-
-    static GameObject ShopHand(string name, GameObject parent)
-    {
-        GameObject g = Obj(name, parent);
-        Add<UISprite>(g).spriteName = "hand";
-        return g;
     }
 }

@@ -43,8 +43,7 @@ public static partial class Scenes
     {
         GameObject root = Obj("LoaderScene");
         DHAdsLoaderscene loader = Add<DHAdsLoaderscene>(root);
-        loader.m_sprLoagding = Obj("Loading", root);
-        Add<UISprite>(loader.m_sprLoagding).spriteName = "loading";
+        loader.m_sprLoagding = Sprite("Loading", root, "loading").gameObject;
     }
 
     static void MainMenu()
@@ -74,11 +73,9 @@ public static partial class Scenes
         for (int i = 0; i < 4; i++)
         {
             GameObject chr = Button("OnSelectChr", m.m_objSelectCharacter, i.ToString());
-            m.m_objCheckBoxArray[i] = Obj("m_objCheckBoxArray" + i, chr);
-            Add<UISprite>(m.m_objCheckBoxArray[i]).spriteName = "check";
+            m.m_objCheckBoxArray[i] = Sprite("m_objCheckBoxArray" + i, chr, "check").gameObject;
             if (i == 0) continue;
-            m.m_ObjLockArray[i - 1] = Obj("m_ObjLockArray" + (i - 1), chr);
-            Add<UISprite>(m.m_ObjLockArray[i - 1]).spriteName = "lock";
+            m.m_ObjLockArray[i - 1] = Sprite("m_ObjLockArray" + (i - 1), chr, "lock").gameObject;
         }
         Button("OnExit", m.m_objSelectCharacter);
     }

@@ -34,10 +34,12 @@ public static class Session
                 Wait(float.Parse(arg, CultureInfo.InvariantCulture));
                 return true;
             case "click":
-                return Send(arg, "OnClick", null);
+                if (Send(arg, "OnClick", null) == null) return false;
+                Step();
+                return true;
             case "press":
-                GameObject pressed = Engine.Objects.FirstOrDefault(g => g.name == arg && g.activeInHierarchy);
-                if (!Send(arg, "OnPress", true)) return false;
+                GameObject pressed = Send(arg, "OnPress", true);
+                if (pressed == null) return false;
                 Step();
                 if (pressed) pressed.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
                 return true;
@@ -71,19 +73,19 @@ public static class Session
 
     static void Step() { Engine.Step(Frame); }
 
-    // An event sent to the active object of that name, as NGUI sends it to what was touched.
-    static bool Send(string name, string message, object arg)
+    // An event sent to the active object of that name, as NGUI sends it to what was touched; the
+    // object, or null when there is none.
+    static GameObject Send(string name, string message, object arg)
     {
         Engine.StartPending();
         GameObject target = Engine.Objects.FirstOrDefault(g => g.name == name && g.activeInHierarchy);
         if (target == null)
         {
             Debug.Log("No active object named " + name);
-            return false;
+            return null;
         }
         target.SendMessage(message, arg, SendMessageOptions.DontRequireReceiver);
-        if (message == "OnClick") Step();
-        return true;
+        return target;
     }
 
     /// <summary>The screen as text: the scene, then each active object with its label text,
@@ -101,13 +103,15 @@ public static class Session
     static void Print(GameObject g, int depth, StringBuilder b)
     {
         UIWidget widget = g.GetComponent<UIWidget>();
-        if (widget != null && !widget.enabled)
-        {
-            // a hidden widget draws nothing; its children still do
-            foreach (Transform child in g.transform)
-                if (child.gameObject.activeSelf) Print(child.gameObject, depth, b);
-            return;
-        }
+        // a hidden widget draws nothing; its children still do
+        bool drawn = widget == null || widget.enabled;
+        if (drawn) b.AppendLine(Line(g, widget, depth));
+        foreach (Transform child in g.transform)
+            if (child.gameObject.activeSelf) Print(child.gameObject, drawn ? depth + 1 : depth, b);
+    }
+
+    static string Line(GameObject g, UIWidget widget, int depth)
+    {
         StringBuilder line = new StringBuilder(new string(' ', depth * 2) + g.name);
         UILabel label = g.GetComponent<UILabel>();
         if (label != null) line.Append(": \"" + label.text.Replace("\n", "\\n") + "\"");
@@ -120,8 +124,6 @@ public static class Session
         if (bar != null) line.Append(" (" + bar.value.ToString("0.00", CultureInfo.InvariantCulture) + ")");
         LVUIEventListener button = g.GetComponent<LVUIEventListener>();
         if (button != null && !string.IsNullOrEmpty(button.m_OnClick)) line.Append(" <click>");
-        b.AppendLine(line.ToString());
-        foreach (Transform child in g.transform)
-            if (child.gameObject.activeSelf) Print(child.gameObject, depth + 1, b);
+        return line.ToString();
     }
 }
