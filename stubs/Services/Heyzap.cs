@@ -24,105 +24,75 @@ namespace Heyzap
         }
     }
 
+    public delegate void AdDisplayListener(string state, string tag);
+
+    // One kind of ad: its display listener and whether an ad has been fetched.
+    class AdUnit
+    {
+        readonly string m_Kind;
+        AdDisplayListener m_Listener;
+        bool m_Available;
+
+        public AdUnit(string kind) { m_Kind = kind; }
+        public void SetDisplayListener(AdDisplayListener listener) { m_Listener = listener; }
+        public void Fetch() { m_Available = true; }
+        public bool IsAvailable() { return m_Available; }
+
+        // Shows the fetched ad, reporting each display state to the listener; false when none was fetched.
+        public bool Show(params string[] states)
+        {
+            if (!m_Available)
+            {
+                Debug.Log("[Heyzap] no " + m_Kind + " fetched");
+                return false;
+            }
+            m_Available = false;
+            Debug.Log("[Heyzap] " + m_Kind + " shown");
+            foreach (string state in states)
+                if (m_Listener != null) m_Listener(state, "default");
+            return true;
+        }
+    }
+
     public static class HZInterstitialAd
     {
-        public delegate void AdDisplayListener(string state, string tag);
+        static AdUnit s_Ad; // made on first use, so a fresh start has no ad fetched
+        static AdUnit Ad { get { return s_Ad ?? (s_Ad = new AdUnit("interstitial ad")); } }
 
-        static AdDisplayListener s_Listener;
-        static bool s_Available;
-
-        public static void SetDisplayListener(AdDisplayListener listener)
-        {
-            s_Listener = listener;
-        }
-
-        public static void Fetch()
-        {
-            s_Available = true;
-        }
-
-        public static bool IsAvailable()
-        {
-            return s_Available;
-        }
+        public static void SetDisplayListener(AdDisplayListener listener) { Ad.SetDisplayListener(listener); }
+        public static void Fetch() { Ad.Fetch(); }
+        public static bool IsAvailable() { return Ad.IsAvailable(); }
 
         public static void Show()
         {
-            if (!s_Available)
-            {
-                Debug.Log("[Heyzap] no interstitial ad fetched");
-                return;
-            }
-            s_Available = false;
-            Debug.Log("[Heyzap] interstitial ad shown");
-            Report("show");
-            Report("hide");
             // The network loads the next interstitial by itself once one has been shown.
-            Fetch();
-        }
-
-        static void Report(string state)
-        {
-            if (s_Listener != null) s_Listener(state, "default");
+            if (Ad.Show("show", "hide")) Fetch();
         }
     }
 
     public static class HZIncentivizedAd
     {
-        public delegate void AdDisplayListener(string state, string tag);
+        static AdUnit s_Ad; // made on first use, so a fresh start has no ad fetched
+        static AdUnit Ad { get { return s_Ad ?? (s_Ad = new AdUnit("rewarded video")); } }
 
-        static AdDisplayListener s_Listener;
-        static bool s_Available;
-
-        public static void SetDisplayListener(AdDisplayListener listener)
-        {
-            s_Listener = listener;
-        }
-
-        public static void Fetch()
-        {
-            s_Available = true;
-        }
-
-        public static bool IsAvailable()
-        {
-            return s_Available;
-        }
+        public static void SetDisplayListener(AdDisplayListener listener) { Ad.SetDisplayListener(listener); }
+        public static void Fetch() { Ad.Fetch(); }
+        public static bool IsAvailable() { return Ad.IsAvailable(); }
 
         // The rewarded video plays to its end: it is shown, its sound starts and stops, it closes and the
         // view counts as complete.
         public static void Show()
         {
-            if (!s_Available)
-            {
-                Debug.Log("[Heyzap] no rewarded video fetched");
-                return;
-            }
-            s_Available = false;
-            Debug.Log("[Heyzap] rewarded video shown");
-            Report("show");
-            Report("audio_starting");
-            Report("audio_finished");
-            Report("hide");
-            Report("incentivized_result_complete");
-        }
-
-        static void Report(string state)
-        {
-            if (s_Listener != null) s_Listener(state, "default");
+            Ad.Show("show", "audio_starting", "audio_finished", "hide", "incentivized_result_complete");
         }
     }
 
     public static class HZVideoAd
     {
-        public delegate void AdDisplayListener(string state, string tag);
+        static AdUnit s_Ad; // made on first use, so a fresh start has no ad fetched
+        static AdUnit Ad { get { return s_Ad ?? (s_Ad = new AdUnit("video ad")); } }
 
-        static AdDisplayListener s_Listener;
-
-        public static void SetDisplayListener(AdDisplayListener listener)
-        {
-            s_Listener = listener;
-        }
+        public static void SetDisplayListener(AdDisplayListener listener) { Ad.SetDisplayListener(listener); }
     }
 
     public class HZBannerShowOptions
