@@ -8,12 +8,10 @@ using CodeStage.AntiCheat.ObscuredTypes;
 using GooglePlayGames;
 using UnityEngine;
 using Xunit;
+using static Play;
 
 public class GameTests
 {
-    static void At(string scene) { Assert.Equal(scene, Application.loadedLevelName); }
-    static bool Active(string name) { GameObject g = Play.Find(name); return g != null && g.activeInHierarchy; }
-    static string Text(string name) { return Play.Get<UILabel>(name).text; }
     static void Post(ESTATE state) { DHNotificationCenter.instance.PostNotification("OnGamePlayState", state); }
     static DHCSVDataPool Tables { get { return DHGlobal.s_ScriptCSVPool; } }
 

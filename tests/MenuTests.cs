@@ -5,12 +5,10 @@ using System.IO;
 using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;
 using Xunit;
+using static Play;
 
 public class MenuTests
 {
-    static void At(string scene) { Assert.Equal(scene, Application.loadedLevelName); }
-    static bool Active(string name) { GameObject g = Play.Find(name); return g != null && g.activeInHierarchy; }
-
     [Fact]
     public void StartGoesFromLogoThroughLoaderToMenuAndWritesFirstRunDefaults()
     {

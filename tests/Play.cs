@@ -66,4 +66,8 @@ public sealed class Play
     }
 
     public static T Get<T>(string name) where T : Component { return Find(name).GetComponent<T>(); }
+
+    public static bool Active(string name) { return Find(name).activeInHierarchy; }
+    public static string Text(string name) { return Get<UILabel>(name).text; }
+    public static void At(string scene) { Xunit.Assert.Equal(scene, Application.loadedLevelName); }
 }

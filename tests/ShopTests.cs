@@ -5,6 +5,7 @@ using CodeStage.AntiCheat.ObscuredTypes;
 using Prime31;
 using UnityEngine;
 using Xunit;
+using static Play;
 
 public class ShopTests
 {
@@ -15,9 +16,7 @@ public class ShopTests
         return play;
     }
 
-    static string Text(string name) { return Play.Get<UILabel>(name).text; }
     static bool Shown(string name) { UIWidget w = Play.Get<UIWidget>(name); return w.enabled && w.gameObject.activeInHierarchy; }
-    static bool Active(string name) { return Play.Find(name).activeInHierarchy; }
     static int Coins { get { return ObscuredPrefs.GetInt("MyCoin"); } }
     static int NeedCoin(int level) { return DHGlobal.s_ScriptCSVPool.ZombieInfoTable[level].iNeedCoin; }
 
