@@ -76,11 +76,15 @@ public class BrickElement : MonoBehaviour
         fBrickStatic = fBrickHP;
     }
 
-    // Use this for initialization
-    void Start()
+    void Awake()
     {
         m_cashTransform = transform;
         m_Parant = transform.parent;
+    }
+
+    // Use this for initialization
+    void Start()
+    {
         boxCollider = GetComponent<BoxCollider>();
         m_sprMainBox = GetComponent<UISprite>();
     }

@@ -137,12 +137,12 @@ public class ZTEnterGame : MonoBehaviour
 		{
 			if(m_SystemLanguage == SystemLanguage.Korean)
 			{
-				m_uiContent.text = m_ZTEnterGameLoadTxt.GetList(iCurretnStage).Substring(0, nCount);
+				m_uiContent.text = m_ZTEnterGameLoadTxt.GetList(iCurretnStage).Substring(0, nCount + 1);
 			}
 			else
 			{			
 				tagPlayerTalkRow mPTR = DHGlobal.s_ScriptCSVPool.ZombieTalkTable[RndtalkIndex];
-				m_uiContent.text =  mPTR.strEnglish.Substring(0, nCount); 
+				m_uiContent.text =  mPTR.strEnglish.Substring(0, nCount + 1); 
 			}
 			
 			if(++nCount >= m_iLength) m_bPressTouch = true;

@@ -100,7 +100,7 @@ public class ZTSinarioManager : MonoBehaviour
 		//==============첫번째시나리오 출력
 		while(nCount < m_iLength[0] &&  fTime - Time.time > 0)
 		{
-			m_uiContent[0].text = m_ZTSinarioLoadTxt.GetList(eTXT_SINARIO.ONE).Substring(0,nCount);		
+			m_uiContent[0].text = m_ZTSinarioLoadTxt.GetList(eTXT_SINARIO.ONE).Substring(0,nCount + 1);		
 			
 			if(++nCount >= m_iLength[0])
 			{
@@ -128,7 +128,7 @@ public class ZTSinarioManager : MonoBehaviour
 		fTime = Time.time + 30.0f;
 		while(nCount < m_iLength[1] &&  fTime - Time.time > 0)
 		{
-			m_uiContent[1].text = m_ZTSinarioLoadTxt.GetList(eTXT_SINARIO.TWO).Substring(0,nCount);		
+			m_uiContent[1].text = m_ZTSinarioLoadTxt.GetList(eTXT_SINARIO.TWO).Substring(0,nCount + 1);		
 			
 			if(++nCount >= m_iLength[1])
 			{
@@ -155,7 +155,7 @@ public class ZTSinarioManager : MonoBehaviour
 		fTime = Time.time + 30.0f;
 		while(nCount < m_iLength[2] &&  fTime - Time.time > 0)
 		{
-			m_uiContent[2].text = m_ZTSinarioLoadTxt.GetList(eTXT_SINARIO.THREE).Substring(0,nCount);		
+			m_uiContent[2].text = m_ZTSinarioLoadTxt.GetList(eTXT_SINARIO.THREE).Substring(0,nCount + 1);		
 			
 			if(++nCount >= m_iLength[2])
 			{
@@ -185,7 +185,7 @@ public class ZTSinarioManager : MonoBehaviour
 		fTime = Time.time + 30.0f;
 		while(nCount < m_iLength[3] &&  fTime - Time.time > 0)
 		{
-			m_uiContent[3].text = m_ZTSinarioLoadTxt.GetList(eTXT_SINARIO.FOUR).Substring(0,nCount);		
+			m_uiContent[3].text = m_ZTSinarioLoadTxt.GetList(eTXT_SINARIO.FOUR).Substring(0,nCount + 1);		
 			if(++nCount >= m_iLength[3])
 			{
 				m_bPressTouch = true;	

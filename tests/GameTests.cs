@@ -74,14 +74,15 @@ public class GameTests
         string typed = Text("m_uiContent");
         Assert.InRange(typed.Length, 8, 10);
         Assert.Contains(Enumerable.Range(1, 60), i => Tables.ZombieTalkTable[i].strEnglish.StartsWith(typed));
-        play.Do("tap 540 960", "wait 0.1");
+        play.Do("wait 5");
+        Assert.Contains(Enumerable.Range(1, 60), i => Tables.ZombieTalkTable[i].strEnglish == Text("m_uiContent"));
+        play.Do("tap 540 960", "wait 0.5");
         At("MainGame");
 
         play = new Play("EnterGameScene", "Korean", before: () => { DHGlobal.Instance.LoadCSVData(); TPlayerPrefs.SetInt("CurrentStage", 2); });
         string line = ((TextAsset)Resources.Load("Language/EnterGame_Korean")).text.Split('\n')[2];
         play.Do("wait " + (line.Length * 0.1f + 1));
-        Assert.StartsWith(Text("m_uiContent"), line);
-        Assert.True(Text("m_uiContent").Length >= line.Length - 1);
+        Assert.Equal(line, Text("m_uiContent"));
         Assert.Equal("화면을 터치하세요", Text("m_uiPressAnikey"));
         play.Do("tap 540 960", "wait 0.5");
         At("MainGame");
@@ -247,6 +248,19 @@ public class GameTests
         play.Do("click OnBomb");
         Assert.Empty(Bricks());
         Assert.Contains(Engine.Objects, g => g.name.StartsWith("bomb(Clone)"));
+    }
+
+    [Fact]
+    public void ARowSwitchedOnInTheFrameABombClearsTheScreenBreaksItsBricks()
+    {
+        Play play = Round(3);
+        play.Do("wait 0.1");
+        PBrick row = Play.Get<PBrick>("Row9");
+        row.SetShowBricks(5);
+        Post(ESTATE.CLEAR_ALL_BY_BOMB);
+        play.Do("wait 0.1");
+        Assert.False(row.gameObject.activeSelf);
+        Assert.Equal(2, Engine.Objects.Count(g => g.name == "fx_explode(Clone)(Clone)"));
     }
 
     [Fact]

@@ -172,7 +172,7 @@ public class MenuTests
         Assert.InRange(typed.Length, 3, 8);
         Assert.True(gray.enabled);
         play.Do("wait 15");
-        Assert.True(Play.Get<UILabel>("m_uiContent0").text.Length > 50);
+        Assert.Equal(((TextAsset)Resources.Load("Language/Sinario_English")).text.Split('\n')[1], Play.Get<UILabel>("m_uiContent0").text);
         Assert.True(Active("m_objSinario0"));
         for (int page = 1; page < 4; page++)
         {
