@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
+using System.Reflection;
 using System.Text;
 using UnityEngine;
 
@@ -40,14 +41,14 @@ public static class Session
             case "press":
                 GameObject pressed = Send(arg, "OnPress", true);
                 if (pressed == null) return false;
+                // a finger on the object is also a touch at its point on the screen
+                Touch(OnScreen(pressed));
                 Step();
                 if (pressed) pressed.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
                 return true;
             case "tap":
                 string[] xy = arg.Split(' ');
-                float x = float.Parse(xy[0], CultureInfo.InvariantCulture), y = float.Parse(xy[1], CultureInfo.InvariantCulture);
-                UICamera.lastTouchPosition = new Vector2(x, y);
-                Input.Tap(x, y);
+                Touch(new Vector2(float.Parse(xy[0], CultureInfo.InvariantCulture), float.Parse(xy[1], CultureInfo.InvariantCulture)));
                 Step();
                 return true;
             case "key":
@@ -55,6 +56,7 @@ public static class Session
                 Step();
                 return true;
             case "gui":
+                if (!GUI.Buttons.Contains(arg)) return false;
                 GUI.Click(arg);
                 Step();
                 return true;
@@ -73,6 +75,20 @@ public static class Session
 
     static void Step() { Engine.Step(Frame); }
 
+    static void Touch(Vector2 point)
+    {
+        UICamera.lastTouchPosition = point;
+        Input.Tap(point.x, point.y);
+    }
+
+    // Where the object is on the screen, in pixels with y up: NGUI's camera shows world units -1..1
+    // across the screen's height, centred.
+    static Vector2 OnScreen(GameObject g)
+    {
+        Vector3 p = g.transform.position;
+        return new Vector2(p.x * Screen.height / 2f + Screen.width / 2f, (p.y + 1f) * Screen.height / 2f);
+    }
+
     // An event sent to the active object of that name, as NGUI sends it to what was touched; the
     // object, or null when there is none.
     static GameObject Send(string name, string message, object arg)
@@ -88,8 +104,9 @@ public static class Session
         return target;
     }
 
-    /// <summary>The screen as text: the scene, then each active object with its label text,
-    /// sprite, texture or button event, indented by depth (the renderer's stand-in).</summary>
+    /// <summary>The screen as text: the scene, then each active object with its place on the screen,
+    /// label text, sprite, texture, button event or image effects, indented by depth (the renderer's
+    /// stand-in).</summary>
     public static string Show()
     {
         StringBuilder b = new StringBuilder();
@@ -112,7 +129,12 @@ public static class Session
 
     static string Line(GameObject g, UIWidget widget, int depth)
     {
-        StringBuilder line = new StringBuilder(new string(' ', depth * 2) + g.name);
+        Vector2 at = OnScreen(g);
+        StringBuilder line = new StringBuilder(new string(' ', depth * 2) + g.name + " @" + (int)Math.Round(at.x) + "," + (int)Math.Round(at.y));
+        if (g.GetComponent<Camera>() != null)
+            foreach (MonoBehaviour effect in g.GetComponents<MonoBehaviour>())
+                if (effect.enabled && effect.GetType().GetMethod("OnRenderImage", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) != null)
+                    line.Append(" {" + effect.GetType().Name + "}");
         UILabel label = g.GetComponent<UILabel>();
         if (label != null) line.Append(": \"" + label.text.Replace("\n", "\\n") + "\"");
         UISprite sprite = g.GetComponent<UISprite>();

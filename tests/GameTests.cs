@@ -134,10 +134,11 @@ public class GameTests
         play.Do("wait 0.1");
         GameObject brick = Drop(play, 9, 1, item);
         Assert.Equal(sprite, Face(brick));
-        play.Do("press " + brick.name, "wait 0.1");
+        // the press is also the round's first tap; made low down, its drop pays before the first row lands
+        play.Do("wait 2.5", "press " + brick.name, "wait 0.1");
         GameObject drop = Engine.Objects.First(g => g.name.StartsWith("Item") && g.activeInHierarchy);
         Assert.Equal(sprite, drop.GetComponent<UISprite>().spriteName);
-        play.Do("wait 4");
+        play.Do("wait 2.5");
         Assert.Null(Play.Find(drop.name));
         Assert.Equal(coins, ObscuredPrefs.GetInt("MyCoin"));
         Assert.Equal(lives, Text("m_uiLifeCount"));
@@ -306,12 +307,14 @@ public class GameTests
     public void GotoClearListCountsThePlaySavesTapsAndBestScorePostsItAndShowsTheRanks()
     {
         Play play = Round(6, 1);
-        play.Do("wait 0.1", "tap 540 960", "tap 100 500", "tap 540 1900", "tap 900 1500");
+        play.Do("wait 0.1", "tap 540 960", "tap 100 500", "tap 540 1900", "tap 900 1500", "wait 2");
+        play.Do("press " + Bricks().OrderBy(b => b.transform.position.y).First().name);
+        Assert.Equal("Tap Count:4", Text("m_uiTotalTapCount"));
         Lose(play);
         string log = play.Do("click GotoClearList", "wait 0.5");
         Assert.Equal(1, DHGlobal.Instance.g_iGamePlayCount);
         Assert.DoesNotContain("interstitial ad shown", log);
-        Assert.Equal(3, TPlayerPrefs.GetInt("TotalTapCount"));
+        Assert.Equal(4, TPlayerPrefs.GetInt("TotalTapCount"));
         Assert.Equal(51, TPlayerPrefs.GetInt("StageScore"));
         Assert.Contains("\t51\t", File.ReadAllText(Path.Combine(play.Dir, "leaderboard_scores.txt")));
         At("RsultRankScene");

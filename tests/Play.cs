@@ -3,6 +3,7 @@
 using System;
 using System.IO;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using UnityEngine;
 
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
@@ -19,6 +20,7 @@ public sealed class Play
         Environment.SetEnvironmentVariable("GAME_DATA_DIR", Dir);
         Environment.SetEnvironmentVariable("GAME_LANGUAGE", language);
         Environment.SetEnvironmentVariable("GAME_WWW_ROOT", null);
+        Environment.SetEnvironmentVariable("GAME_SIGN_IN", null);
         Debug.Out = Log;
         Engine.Reset();
         ResetStatics();
@@ -57,7 +59,8 @@ public sealed class Play
         return Log.ToString().Substring(start);
     }
 
-    public string Show() { return Session.Show(); }
+    /// <summary>The screen as show prints it, without the positions.</summary>
+    public string Show() { return Regex.Replace(Session.Show(), @" @-?\d+,-?\d+", ""); }
 
     public static GameObject Find(string name)
     {

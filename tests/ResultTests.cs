@@ -29,6 +29,22 @@ public class ResultTests
     }
 
     [Fact]
+    public void RankScreenListsOtherPlayersOnTheBoardInScoreOrderAndMarksMyRow()
+    {
+        Play play = new Play("RsultRankScene", before: () =>
+        {
+            TPlayerPrefs.SetInt("SelectedChr", 2);
+            SingltonBase<DHGlobal>.Instance.PostToLeaderboard(23);
+            File.AppendAllLines(Path.Combine(Application.persistentDataPath, "leaderboard_scores.txt"),
+                new[] { "YOUR_LEADERBOARD_ID\tzombie_fan\t40\t" + System.DateTime.UtcNow.Ticks });
+        });
+        play.Do("wait 4");
+        Assert.Contains("      m_grid\n"
+            + "        RecordElement(Clone)\n          m_uiRank: \"1\"\n          m_uiName: \"zombie_fan\"\n          m_uiScore: \"40\"\n"
+            + "          m_imgPhoto []\n" + MyRow.Replace("\"1\"", "\"2\""), play.Show().Replace("\r", ""));
+    }
+
+    [Fact]
     public void RankScreenListsEachBoardWithMyRowAndLeads()
     {
         Play play = RankScreen(false);

@@ -1,5 +1,6 @@
 // Stands in for Google Play Games (GooglePlayGames, GooglePlayGames.BasicApi, GooglePlayGames.BasicApi.SavedGame):
-// one local player, a leaderboard and saved games kept in files under Application.persistentDataPath.
+// one local player, a leaderboard (other players are known by their lines in its scores file) and saved games
+// kept in files under Application.persistentDataPath.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -126,7 +127,8 @@ namespace GooglePlayGames
 {
     public class PlayGamesPlatform : ISocialPlatform
     {
-        // Test switch: while true, sign-in is refused (as when the player has no account or cancels).
+        // Test switch: while true, sign-in is refused (as when the player has no account or cancels);
+        // the setting GAME_SIGN_IN=refuse does the same.
         public static bool RefuseSignIn;
 
         static PlayGamesPlatform sInstance;
@@ -214,15 +216,28 @@ namespace GooglePlayGames
 
         public void LoadUsers(string[] userIDs, Action<IUserProfile[]> callback)
         {
-            // The only player known here is the local one.
+            // The local player, and every other player with a score on a board, offline.
             List<IUserProfile> users = new List<IUserProfile>();
             if (mLocalUser.authenticated)
             {
+                HashSet<string> scored = new HashSet<string>();
+                if (File.Exists(ScoresPath()))
+                {
+                    foreach (string line in File.ReadAllLines(ScoresPath()))
+                    {
+                        string[] fields = line.Split('\t');
+                        if (fields.Length == 4) scored.Add(fields[1]);
+                    }
+                }
                 foreach (string userID in userIDs)
                 {
                     if (userID == mLocalUser.id)
                     {
                         users.Add(mLocalUser);
+                    }
+                    else if (scored.Contains(userID))
+                    {
+                        users.Add(new PlayGamesUserProfile(userID));
                     }
                 }
             }
@@ -302,7 +317,7 @@ namespace GooglePlayGames
 
         public void Authenticate(Action<bool> callback)
         {
-            mAuthenticated = !PlayGamesPlatform.RefuseSignIn;
+            mAuthenticated = !PlayGamesPlatform.RefuseSignIn && Environment.GetEnvironmentVariable("GAME_SIGN_IN") != "refuse";
             Debug.Log(mAuthenticated ? "[PlayGames] signed in as " + LocalPlayerName : "[PlayGames] sign-in refused");
             if (callback != null) callback(mAuthenticated);
         }
@@ -337,6 +352,23 @@ namespace GooglePlayGames
         {
             get { return null; }
         }
+    }
+
+    // Another player: known only by the id, offline, with a blank picture.
+    class PlayGamesUserProfile : IUserProfile
+    {
+        readonly string mId;
+        readonly Texture2D mImage = new Texture2D(1, 1);
+
+        public PlayGamesUserProfile(string id)
+        {
+            mId = id;
+        }
+
+        public string userName { get { return mId; } }
+        public string id { get { return mId; } }
+        public UserState state { get { return UserState.Offline; } }
+        public Texture2D image { get { return mImage; } }
     }
 
     class PlayGamesScore : IScore
@@ -387,7 +419,7 @@ namespace GooglePlayGames
             bool ok = mPlatform.localUser.authenticated;
             if (ok)
             {
-                // Every score kept here is the local player's, so the global and friends scopes are the same.
+                // There are no friends here, so the global and friends scopes are the same.
                 mScores = mPlatform.LoadScores(id, timeScope);
                 mTitle = id;
             }
