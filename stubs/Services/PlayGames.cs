@@ -221,14 +221,7 @@ namespace GooglePlayGames
             if (mLocalUser.authenticated)
             {
                 HashSet<string> scored = new HashSet<string>();
-                if (File.Exists(ScoresPath()))
-                {
-                    foreach (string line in File.ReadAllLines(ScoresPath()))
-                    {
-                        string[] fields = line.Split('\t');
-                        if (fields.Length == 4) scored.Add(fields[1]);
-                    }
-                }
+                foreach (string[] fields in ScoreLines()) scored.Add(fields[1]);
                 foreach (string userID in userIDs)
                 {
                     if (userID == mLocalUser.id)
@@ -264,6 +257,17 @@ namespace GooglePlayGames
             return Path.Combine(Application.persistentDataPath, "leaderboard_scores.txt");
         }
 
+        // The scores file's lines, split into board, player id, score and time.
+        static IEnumerable<string[]> ScoreLines()
+        {
+            if (!File.Exists(ScoresPath())) yield break;
+            foreach (string line in File.ReadAllLines(ScoresPath()))
+            {
+                string[] fields = line.Split('\t');
+                if (fields.Length == 4) yield return fields;
+            }
+        }
+
         // Each player's best score on the board since the start of the time scope, best first.
         internal IScore[] LoadScores(string board, TimeScope timeScope)
         {
@@ -279,21 +283,16 @@ namespace GooglePlayGames
             }
 
             Dictionary<string, long> best = new Dictionary<string, long>();
-            string path = ScoresPath();
-            if (File.Exists(path))
+            foreach (string[] fields in ScoreLines())
             {
-                foreach (string line in File.ReadAllLines(path))
+                if (fields[0] != board) continue;
+                DateTime date = new DateTime(long.Parse(fields[3], CultureInfo.InvariantCulture), DateTimeKind.Utc).ToLocalTime();
+                if (date < since) continue;
+                long value = long.Parse(fields[2], CultureInfo.InvariantCulture);
+                long old;
+                if (!best.TryGetValue(fields[1], out old) || old < value)
                 {
-                    string[] fields = line.Split('\t');
-                    if (fields.Length != 4 || fields[0] != board) continue;
-                    DateTime date = new DateTime(long.Parse(fields[3], CultureInfo.InvariantCulture), DateTimeKind.Utc).ToLocalTime();
-                    if (date < since) continue;
-                    long value = long.Parse(fields[2], CultureInfo.InvariantCulture);
-                    long old;
-                    if (!best.TryGetValue(fields[1], out old) || old < value)
-                    {
-                        best[fields[1]] = value;
-                    }
+                    best[fields[1]] = value;
                 }
             }
 
