@@ -2,6 +2,8 @@
 // through the host's scenes.
 using System;
 using System.IO;
+using System.Runtime.CompilerServices;
+using System.Text.RegularExpressions;
 using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;
 using Xunit;
@@ -81,11 +83,16 @@ public class MenuTests
         At("SelectModeScene");
     }
 
-    static Play MenuWithVersion(string version, int counter)
+    // Serves the version at the game's own update URL (strUpdateUrl in src/PMenuManager.cs), laid out
+    // as the WWW stand-in reads it: GAME_WWW_ROOT/host/path.
+    static Play MenuWithVersion(string version, int counter, [CallerFilePath] string here = "")
     {
+        string source = File.ReadAllText(Path.Combine(Path.GetDirectoryName(here), "..", "src", "PMenuManager.cs"));
+        Uri url = new Uri(Regex.Match(source, "strUpdateUrl = \"([^\"]+)\"").Groups[1].Value);
         string www = Path.Combine(Path.GetTempPath(), "game-www-" + Guid.NewGuid().ToString("N"));
-        Directory.CreateDirectory(Path.Combine(www, "updates.example/zombietap"));
-        File.WriteAllText(Path.Combine(www, "updates.example/zombietap/update_urls.json"), "{\"current_v_aos\": " + version + "}");
+        string file = Path.Combine(www, url.Host + url.AbsolutePath);
+        Directory.CreateDirectory(Path.GetDirectoryName(file));
+        File.WriteAllText(file, "{\"current_v_aos\": " + version + "}");
         return new Play("MainMenu", before: () =>
         {
             Environment.SetEnvironmentVariable("GAME_WWW_ROOT", www);
