@@ -89,7 +89,7 @@ public class MenuTests
     {
         string source = File.ReadAllText(Path.Combine(Path.GetDirectoryName(here), "..", "src", "PMenuManager.cs"));
         Uri url = new Uri(Regex.Match(source, "strUpdateUrl = \"([^\"]+)\"").Groups[1].Value);
-        string www = Path.Combine(Path.GetTempPath(), "game-www-" + Guid.NewGuid().ToString("N"));
+        string www = Path.Combine(Play.Root, "www-" + Guid.NewGuid().ToString("N"));
         string file = Path.Combine(www, url.Host + url.AbsolutePath);
         Directory.CreateDirectory(Path.GetDirectoryName(file));
         File.WriteAllText(file, "{\"current_v_aos\": " + version + "}");

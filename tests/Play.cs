@@ -13,10 +13,18 @@ public sealed class Play
     public readonly StringWriter Log = new StringWriter();
     public readonly string Dir;
 
+    /// <summary>The tests' save and download folders all live here; it is removed when the run ends.</summary>
+    public static readonly string Root = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+
+    static Play()
+    {
+        AppDomain.CurrentDomain.ProcessExit += (s, e) => { if (Directory.Exists(Root)) Directory.Delete(Root, true); };
+    }
+
     /// <summary>A fresh game (new save folder, unless one is given) started at the scene.</summary>
     public Play(string scene = "Logo", string language = "English", string dir = null, Action before = null)
     {
-        Dir = dir ?? Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+        Dir = dir ?? Path.Combine(Root, Guid.NewGuid().ToString("N"));
         Environment.SetEnvironmentVariable("GAME_DATA_DIR", Dir);
         Environment.SetEnvironmentVariable("GAME_LANGUAGE", language);
         Environment.SetEnvironmentVariable("GAME_WWW_ROOT", null);
