@@ -505,12 +505,14 @@ public class DHGlobal : SingltonBase<DHGlobal>
         {        
             DHNotificationCenter.instance.PostNotification("OnMessage", "Write_Success");
             var savedData = TPlayerPrefs.WriteValuesToBytesBySerialize();
-            // The played time written is the current time of day. For example, a save at 14:30
-            // records 14h30m, so under UseLongestPlaytime the copy saved later in the day wins.
-            SaveGame(game, savedData, System.DateTime.Now.TimeOfDay);
+            // The played time written is the slot's played time plus the time since the last save
+            // here, so under UseLongestPlaytime the copy with the most play wins.
+            SaveGame(game, savedData, game.TotalTimePlayed + (System.DateTime.Now - mStartTime));
+            mStartTime = System.DateTime.Now;
         }
         else
         {
+            DHNotificationCenter.instance.PostNotification("OnMessage", "Fail_Write");
         }
     }
 
@@ -574,6 +576,7 @@ public class DHGlobal : SingltonBase<DHGlobal>
         }
         else
         {
+            DHNotificationCenter.instance.PostNotification("OnMessage", "Fail_Load");
         }
     }
 
@@ -695,9 +698,9 @@ public class DHGlobal : SingltonBase<DHGlobal>
                 // Rank_OnLine_ and ThisIndexIsMe_ for the rank list UI to read.
                 TPlayerPrefs.SetInt("Rank_" + i, lb.scores[i].rank);
                 TPlayerPrefs.SetLong("RankScore_" + i, lb.scores[i].value);
-                TPlayerPrefs.SetString("RankName_" + i, user.userName);
-                // Any state other than Offline counts as online.
-                if (user.state == UserState.Offline)
+                TPlayerPrefs.SetString("RankName_" + i, user != null ? user.userName : string.Empty);
+                // Any state other than Offline counts as online; a score with no profile is offline.
+                if (user == null || user.state == UserState.Offline)
                 {
                     TPlayerPrefs.SetBool("Rank_OnLine_" + i, false);
                 }
@@ -717,7 +720,7 @@ public class DHGlobal : SingltonBase<DHGlobal>
                     TPlayerPrefs.SetBool("ThisIndexIsMe_" + i, true);
                 }
 
-                if (user.image != null)
+                if (user != null && user.image != null)
                 {
                     g_UIPhoto[i] = new Texture2D(user.image.width, user.image.height);
                     g_UIPhoto[i] = user.image;
@@ -794,7 +797,7 @@ public class DHGlobal : SingltonBase<DHGlobal>
     #region Revmob
     Texture2D mScreenImage;
 
-    DateTime mStartTime;
+    DateTime mStartTime = DateTime.Now;
     TimeSpan mTotalPlayingTime;
     public RevMob revmob;
     /// <summary>

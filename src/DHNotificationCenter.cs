@@ -47,7 +47,7 @@ public class DHNotificationCenter
             List<Observer> obs = notifications[name];
             for (int i = 0; i < obs.Count; i++ )
             {
-                if (obs[i].Equals(observerScript))
+                if (obs[i].m_Observer == observerScript)
                 {
                     obs.Remove(obs[i]);
                 }
@@ -89,7 +89,7 @@ public class DHNotificationCenter
 
     protected class Observer
     {
-        private MonoBehaviour m_Observer;
+        internal MonoBehaviour m_Observer;
         private NTCFunction m_Function;
         public Observer(MonoBehaviour observer, NTCFunction function, string name1)
         {

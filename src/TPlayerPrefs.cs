@@ -31,6 +31,7 @@ public class TPlayerPrefs
     {
         PlayerPrefs.DeleteAll();
         m_PlayerPreference.Clear();
+        File.Delete(pathForDocumentsFile());
     }
 
     public static void Deletekey(string key)
@@ -43,8 +44,8 @@ public class TPlayerPrefs
 
     public static bool GetBool(string key, bool defaultvalue = false)
     {
-        // Reloads from the file whenever the dictionary is empty, so the first read after
-        // DeleteAll or a fresh start comes from disk.
+        // Reloads from the file whenever the dictionary is empty, so the first read after a fresh
+        // start comes from disk. DeleteAll removes the file, so nothing comes back after it.
         if (m_PlayerPreference.Count <= 0)
             Load("GetBool");
 
@@ -303,7 +304,6 @@ public class TPlayerPrefs
         // every save.
         file = File.Create(path);
 
-        DHNotificationCenter.instance.PostNotification("OnMessage", "data_save_end");
         BinaryWriter bWriter = new BinaryWriter(file);
         // File layout: an Int32 count, then that many pairs of length-prefixed strings (key, then
         // value). The reader and the byte backup use the same layout.
@@ -317,6 +317,7 @@ public class TPlayerPrefs
         }
         bWriter.Flush();
         file.Close();
+        DHNotificationCenter.instance.PostNotification("OnMessage", "data_save_end");
     }
 
     public static void Load(string strFrom)
@@ -356,7 +357,8 @@ public class TPlayerPrefs
             FileStream file = File.Open(path ,FileMode.Open);
             BinaryReader bReader = new BinaryReader(file);
             // Reads into a separate dictionary and swaps it in only after all pairs are read. A
-            // truncated file keeps the previous contents. A repeated key keeps its last value.
+            // truncated or corrupt file keeps the previous contents. A repeated key keeps its last
+            // value.
             Dictionary<string,string> loaded = new Dictionary<string,string>();
             try
             {
@@ -369,7 +371,7 @@ public class TPlayerPrefs
                 }
                 m_PlayerPreference = loaded;
             }
-            catch (EndOfStreamException)
+            catch (Exception)
             {
             }
             file.Close();
@@ -390,7 +392,7 @@ public class TPlayerPrefs
         foreach (KeyValuePair<string, string> kvp in m_PlayerPreference)
         {
             bWriter.Write(kvp.Key);
-            bWriter.Write(kvp.Value);
+            bWriter.Write(kvp.Value ?? string.Empty);
         }
         bWriter.Flush();
 

@@ -49,16 +49,15 @@ public class BuildTests
     }
 
     [Fact]
-    public void SavedPrefsComeBackAndATruncatedFileKeepsWhatWasLoaded()
+    public void SavedPrefsComeBackABrokenFileKeepsWhatWasLoadedAndDeleteAllRemovesThem()
     {
         Play play = new Play("Logo");
         TPlayerPrefs.SetInt("MyScore", 1234);
-        TPlayerPrefs.SetString("MyName", "Tester");
+        TPlayerPrefs.SetString("RankName_0", "Tester");
         TPlayerPrefs.Save();
-        TPlayerPrefs.DeleteAll();
-        TPlayerPrefs.Load("test");
+        new Play("Logo", dir: play.Dir);
         Assert.Equal(1234, TPlayerPrefs.GetInt("MyScore"));
-        Assert.Equal("Tester", TPlayerPrefs.GetString("MyName"));
+        Assert.Equal("Tester", TPlayerPrefs.GetString("RankName_0"));
 
         string file = TPlayerPrefs.pathForDocumentsFile();
         byte[] bytes = File.ReadAllBytes(file);
@@ -66,5 +65,13 @@ public class BuildTests
         TPlayerPrefs.Load("test");
         Assert.Equal(1234, TPlayerPrefs.GetInt("MyScore"));
         Assert.StartsWith(play.Dir, file);
+        // one pair whose key length is no number: the load keeps what it had and lets the file go
+        File.WriteAllBytes(file, new byte[] { 1, 0, 0, 0, 0xFF, 0xFF, 0xFF, 0xFF, 0xFF });
+        TPlayerPrefs.Load("test");
+        Assert.Equal(1234, TPlayerPrefs.GetInt("MyScore"));
+        TPlayerPrefs.Save();
+
+        TPlayerPrefs.DeleteAll();
+        Assert.Equal(0, TPlayerPrefs.GetInt("MyScore"));
     }
 }

@@ -1,6 +1,7 @@
 // Jobs 7, 8, 9, 17 and 18: the item shop, purchases, cloud save, saving across a restart and
 // sound, played through the host's scenes; and the shop rules they rest on.
 using System;
+using System.IO;
 using CodeStage.AntiCheat.ObscuredTypes;
 using Prime31;
 using UnityEngine;
@@ -18,6 +19,11 @@ public class ShopTests
 
     static bool Shown(string name) { UIWidget w = Play.Get<UIWidget>(name); return w.enabled && w.gameObject.activeInHierarchy; }
     static int Coins { get { return ObscuredPrefs.GetInt("MyCoin"); } }
+    static System.Collections.IList Observers(string name)
+    {
+        object all = typeof(DHNotificationCenter).GetField("notifications", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(DHNotificationCenter.instance);
+        return (System.Collections.IList)((System.Collections.IDictionary)all)[name];
+    }
     static int NeedCoin(int level) { return DHGlobal.s_ScriptCSVPool.ZombieInfoTable[level].iNeedCoin; }
 
     [Fact]
@@ -79,6 +85,7 @@ public class ShopTests
         Assert.Equal("EnterGameScene", Application.loadedLevelName);
         Shop().Do("click OnExit_Shop", "wait 0.1");
         Assert.Equal("StageListScene", Application.loadedLevelName);
+        Assert.Empty(Observers("OnMessage"));
         Shop().Do("key Escape", "wait 0.1");
         Assert.Equal("StageListScene", Application.loadedLevelName);
     }
@@ -194,6 +201,7 @@ public class ShopTests
         Play play = Shop();
         ObscuredPrefs.SetInt("MyCoin", 700);
         ObscuredPrefs.SetInt("p_current_lv", 3);
+        TPlayerPrefs.SetString("MyName", null);
         Assert.Contains("written", play.Do("click Option", "click OnSave"));
         play.Do("click Option_Exit", "click OnZombieLvUp");
         Assert.Equal("4", Text("m_uiCurrentLv"));
@@ -201,6 +209,11 @@ public class ShopTests
         Assert.Equal(700, Coins);
         Assert.Equal(3, ObscuredPrefs.GetInt("p_current_lv"));
         Assert.Equal("3", Text("m_uiCurrentLv"));
+        // the slot says 30 hours were played on another device: a save here adds to them
+        string slot = Directory.GetFiles(Path.Combine(play.Dir, "SavedGames"), "*.txt")[0];
+        File.WriteAllLines(slot, new[] { "other device", TimeSpan.FromHours(30).Ticks.ToString() });
+        Assert.Contains("written", play.Do("click OnSave"));
+        Assert.True(new TimeSpan(long.Parse(File.ReadAllLines(slot)[1])) > TimeSpan.FromHours(30));
 
         play = Shop(() => GooglePlayGames.PlayGamesPlatform.RefuseSignIn = true);
         Assert.Contains("[PlayGames] sign-in refused", play.Log.ToString());

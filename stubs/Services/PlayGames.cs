@@ -66,6 +66,7 @@ namespace GooglePlayGames.BasicApi.SavedGame
     public interface ISavedGameMetadata
     {
         string Description { get; }
+        TimeSpan TotalTimePlayed { get; }
     }
 
     public class SavedGameMetadataUpdate
@@ -430,7 +431,7 @@ namespace GooglePlayGames
     {
         public string Filename;
         public string Description { get; set; }
-        public TimeSpan TotalTimePlayed;
+        public TimeSpan TotalTimePlayed { get; set; }
         public bool IsOpen;
     }
 
