@@ -180,6 +180,7 @@ public class GRankListUIGrid : MonoBehaviour
     {
         ClearGrid();
         SingltonBase<DHGlobal>.Instance.OnShowLoadScoreDTOAY();
+        StopAllCoroutines();
         StartCoroutine("OnLoadingRank");
     }
 
@@ -187,6 +188,7 @@ public class GRankListUIGrid : MonoBehaviour
     {
         ClearGrid();
         SingltonBase<DHGlobal>.Instance.OnShowLoadScoreWEEK();
+        StopAllCoroutines();
         StartCoroutine("OnLoadingRank");
     }
 
@@ -194,6 +196,7 @@ public class GRankListUIGrid : MonoBehaviour
     {
         ClearGrid();
         SingltonBase<DHGlobal>.Instance.OnShowLoadScore();
+        StopAllCoroutines();
         StartCoroutine("OnLoadingRank");
     }
 

@@ -220,8 +220,8 @@ public class ZTSinarioManager : MonoBehaviour
 	// Update is called once per frame
 	void Update ()
 	{
-		// nCount is shared with the coroutine. A tap while typing jumps it to the page length,
-		// which ends that page's typing loop.
+		// nCount is shared with the coroutine. A tap while typing jumps it to the page's last
+		// character, so the typing loop shows the whole page next and waits for a tap.
 		if(Input.GetMouseButtonDown(0))	
 		{
 			if(m_bPressTouch)
@@ -232,19 +232,19 @@ public class ZTSinarioManager : MonoBehaviour
 			{
 				if(m_objSinario[0].activeInHierarchy)
 				{
-					nCount = m_iLength[0];
+					nCount = m_iLength[0] - 1;
 				}
 				else if(m_objSinario[1].activeInHierarchy)
 				{
-					nCount = m_iLength[1];
+					nCount = m_iLength[1] - 1;
 				}
 				else if(m_objSinario[2].activeInHierarchy)
 				{
-					nCount = m_iLength[2];
+					nCount = m_iLength[2] - 1;
 				}
 				else if(m_objSinario[3].activeInHierarchy)
 				{
-					nCount = m_iLength[3];
+					nCount = m_iLength[3] - 1;
 				}	
 			}
 		}

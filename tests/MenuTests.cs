@@ -179,13 +179,17 @@ public class MenuTests
         Assert.InRange(typed.Length, 3, 8);
         Assert.True(gray.enabled);
         play.Do("wait 15");
-        Assert.Equal(((TextAsset)Resources.Load("Language/Sinario_English")).text.Split('\n')[1], Play.Get<UILabel>("m_uiContent0").text);
+        string[] lines = ((TextAsset)Resources.Load("Language/Sinario_English")).text.Split('\n');
+        Assert.Equal(lines[1], Play.Get<UILabel>("m_uiContent0").text);
         Assert.True(Active("m_objSinario0"));
         for (int page = 1; page < 4; page++)
         {
             play.Do("tap 540 960", "wait 0.2");
             Assert.True(Active("m_objSinario" + page));
             Assert.Equal(page < 3, gray.enabled);
+            // a tap while the page types finishes it, and the page stays
+            play.Do("tap 540 960", "wait 0.5");
+            Assert.Equal(lines[page + 1], Text("m_uiContent" + page));
         }
         play.Do("tap 540 960", "wait 0.2");
         At("StageListScene");

@@ -67,6 +67,12 @@ public class ResultTests
         play.Do("click OnExit", "wait 0.1");
         Assert.Equal("FailLevelScene", Application.loadedLevelName);
 
+        // a board picked while the first still loads: only its own load fills the list
+        play = RankScreen(false);
+        play.Do("wait 1", "click OnToday", "wait 2.5");
+        Assert.DoesNotContain("RecordElement", play.Show());
+        Assert.Contains("m_LoadingBar [loading]", play.Show());
+
         play = RankScreen(true);
         play.Do("wait 0.1", "key Escape", "wait 0.1");
         Assert.Equal("ClearStageScene", Application.loadedLevelName);
