@@ -185,6 +185,7 @@ public class PMenuManager : MonoBehaviour {
 				}
 			}
 		}
+		www.Dispose();
 	}
 	void Fenlania()
 	{

@@ -69,6 +69,7 @@ public class SoundManager : MonoBehaviour
     	if(m_BGM != null)
     	{
     		m_BGM.Stop();
+    		Destroy(m_BGM);
     		m_BGM = null;
     	}
     	
@@ -216,10 +217,9 @@ public class SoundManager : MonoBehaviour
     			Debug.LogError(" nothing to soundFX: " +strSnd);
     		}
    			
-   			// A missing clip ends the whole build: this and every later name stay out of
-   			// m_DicSoundFx, and playing them does nothing.
+   			// A missing clip leaves only this name out of m_DicSoundFx; playing it does nothing.
    			if( msFX.m_Clip == null)
-   				return;
+   				continue;
    				
 			msFX.m_Loop = false;		
 			msFX.m_PlayOnAwake = false;
