@@ -440,8 +440,8 @@ public class PBrick : MonoBehaviour
 		}
 		else if(ICurrentStage >= 17 && ICurrentStage <= 22)
 		{
-			if(iRand2 == 2) iRand2 = 1;
 			iRand2 = UnityEngine.Random.Range(-1, 4);
+			if(iRand2 == 2) iRand2 = 1;
 			// This range gives layouts 1 to 10. Layouts 8 to 10 roll their non-skull bricks
 			// separately, over -1 to 7.
 			iRand = UnityEngine.Random.Range(1, 11);

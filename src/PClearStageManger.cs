@@ -157,8 +157,10 @@ public class PClearStageManger : MonoBehaviour
 		istage++;		
 		Debug.Log ("2 CurrentStage>>>>" + istage);		
 		TPlayerPrefs.SetInt("CurrentStage", istage);     
-		// Marks the next stage's ClearStage_ entry with 4 before it is played.
-		TPlayerPrefs.SetInt("ClearStage_" + istage, 4);
+		// Marks a locked next stage's ClearStage_ entry with 4 before it is played; a stage already
+		// opened or rated keeps its value.
+		if(TPlayerPrefs.GetInt("ClearStage_" + istage) == 0)
+			TPlayerPrefs.SetInt("ClearStage_" + istage, 4);
 		Application.LoadLevel("EnterGameScene");
 	}
 

@@ -27,8 +27,8 @@ public class PCreateBRManager : MonoBehaviour {
     public GameObject[] m_objBrickArray;
 
     /// <summary>
-    /// Which of the three layout rows is played (0..2). OnMakeBrick rerolls it, but GetTotalCoin in
-    /// Start reads whatever value it holds at that moment.
+    /// Which of the three layout rows is played (0..2). OnMakeBrick rerolls it and counts the coin
+    /// total of that row again, after GetTotalCoin in Start read whatever value it held then.
     /// </summary>
     public int iSelectedType;
     /// <summary>
@@ -36,7 +36,7 @@ public class PCreateBRManager : MonoBehaviour {
     /// column is the drop order.
     /// </summary>
     private string[,] m_Brick;
-    private string[] m_BrickOption;
+    private string[,] m_BrickOption;
 
     private int nTotalPoint;
     private bool m_bSitchTwinBrick;
@@ -92,7 +92,7 @@ public class PCreateBRManager : MonoBehaviour {
         // Cells never filled stay null. GetTotalCoin and OnMakeBrick read up to MAX cells, so each
         // row needs an end cell before null cells are reached.
         m_Brick = new string[3, MAX];
-        m_BrickOption = new string[MAX];
+        m_BrickOption = new string[3, MAX];
 
         // Loads Resources/Note/GameLevel_<stage>. The cast fails or txt is null if that asset is
         // missing, and Start stops there.
@@ -122,20 +122,18 @@ public class PCreateBRManager : MonoBehaviour {
                 string[] strOption = str.Split(':');
                 if (strOption.Length > 1) {
                     m_Brick[i, j] = strOption[0];
-                    // Options are kept per column, not per row, so the last line read decides the
-                    // option for every row at that column.
-                    m_BrickOption[j] = strOption[1];
+                    m_BrickOption[i, j] = strOption[1];
                 }
                 else {
                     m_Brick[i, j] = str;
-                    m_BrickOption[j] = "-1";
+                    m_BrickOption[i, j] = "-1";
                 }
             }
             i++;
         }
 
-        // Runs while iSelectedType still holds its pre-roll value, so the coin total comes from
-        // that row and not the one later played.
+        // Runs while iSelectedType still holds its pre-roll value; OnMakeBrick counts again for the
+        // row it rolls.
         GetTotalCoin();
 
         // Cleared here so the end checks in OnMakeBrick only succeed after this run reaches its
@@ -193,6 +191,7 @@ public class PCreateBRManager : MonoBehaviour {
         // Random.Range on ints excludes the upper bound, so the row is 0, 1 or 2, matching the
         // three rows read in Start.
         iSelectedType = Random.Range(0, 3);
+        GetTotalCoin();
 
         SingltonBase<DHGlobal>.Instance.g_fDataLength = 0f;
         SingltonBase<DHGlobal>.Instance.g_fCurrentDataPoint = 0f;
@@ -784,7 +783,7 @@ public class PCreateBRManager : MonoBehaviour {
 
                     // Bomb options from the layout apply only above stage 70.
                     if (m_nCurrentStage > 70) {
-                        m_objBrickArray[Brick_Index].GetComponent<PBrick>().CheckBrickBomd(m_BrickOption[Index]);
+                        m_objBrickArray[Brick_Index].GetComponent<PBrick>().CheckBrickBomd(m_BrickOption[iSelectedType, Index]);
                     }
 
                     m_objBrickArray[Brick_Index].SetActive(true);
@@ -1009,10 +1008,12 @@ public class PCreateBRManager : MonoBehaviour {
 
                     m_bHolding = true;
 
-                    // A stored life count of 2 or more swaps the life item for a possible SKULL_X.
-                    // This reuses the first roll, which is already 50..99 here.
+                    // A stored life count of 2 or more swaps the life item for a possible SKULL_X
+                    // and gives the hold back. This reuses the first roll, which is already 50..99
+                    // here.
                     int nLife = TPlayerPrefs.GetInt("Life", 0);
                     if (nLife >= 2) {
+                        m_bHolding = false;
                         if (nRandom >= 75) {
                             IneIGAME_ITEM = eIGAME_ITEM.SKULL_X;
                         }
@@ -1059,6 +1060,7 @@ public class PCreateBRManager : MonoBehaviour {
 
                     int nLife = TPlayerPrefs.GetInt("Life", 0);
                     if (nLife >= 2) {
+                        m_bHolding = false;
                         if (nRandom >= 70) {
                             IneIGAME_ITEM = eIGAME_ITEM.SKULL_X;
                         }
@@ -1112,6 +1114,7 @@ public class PCreateBRManager : MonoBehaviour {
 
                     int nLife = TPlayerPrefs.GetInt("Life", 0);
                     if (nLife >= 2) {
+                        m_bHolding = false;
                         if (nRandom >= 80) {
                             IneIGAME_ITEM = eIGAME_ITEM.SKULL_X;
                         }
@@ -1245,14 +1248,12 @@ public class PCreateBRManager : MonoBehaviour {
         else if (currentStage > 50 && currentStage <= 60)
         {
 
-            // SKULL_X is always overwritten by the level-1 enemy on the next line, so these
-            // positions always get that enemy.
             if (index == 2 || index % 5 == 0) {
+                IneIGAME_ITEM = eIGAME_ITEM.ENENMY_LV_1; 
                 nRandom = Random.Range(0, 100);
                 if (nRandom > 80) {
                     IneIGAME_ITEM = eIGAME_ITEM.SKULL_X;
                 }
-                IneIGAME_ITEM = eIGAME_ITEM.ENENMY_LV_1; 
             }
             else if (index % 7 == 0) {
                 IneIGAME_ITEM = eIGAME_ITEM.ENEMY_LV_2; 
@@ -1552,6 +1553,7 @@ public class PCreateBRManager : MonoBehaviour {
     /// larger values add nothing. Example: cells 3,7,12,-1 give 1+2+3 = 6, stored as 12.
     /// </summary>
     void GetTotalCoin() {
+        nTotalPoint = 0;
         for (int i = 0; i < MAX; i++) {
             string nCount = m_Brick[iSelectedType, i];
 
@@ -1580,8 +1582,7 @@ public class PCreateBRManager : MonoBehaviour {
             }
         }
 
-        // Stored doubled. nTotalPoint is never reset, so a second call would add onto the first
-        // total.
+        // Stored doubled.
         TPlayerPrefs.SetInt("TotalStageMaxCoin", nTotalPoint * 2);
     }
 }

@@ -800,8 +800,8 @@ public class PGameManager : MonoBehaviour {
 
                     int iCurrentLv = ObscuredPrefs.GetInt("p_current_dmg_lv");
                     // Levels are used as stored here, without the floor to 1 used elsewhere, so an
-                    // unset level (0) indexes row 0.
-                    if (iMyCoin >= DHGlobal.s_ScriptCSVPool.ZombieInfoTable[iCurrentLv].iNeedCoin)
+                    // unset level (0) indexes row 0. A level at its cap gets no hint.
+                    if (iCurrentLv < 100 && iMyCoin >= DHGlobal.s_ScriptCSVPool.ZombieInfoTable[iCurrentLv].iNeedCoin)
                     {
                         m_sprArrow.enabled = true;
                         m_uiUpGradeMsg.text     = m_ZTInGameTxt.GetList(eTXT_InGame.YOU_NEED_LV_UP);
@@ -811,7 +811,7 @@ public class PGameManager : MonoBehaviour {
                     }
 
                     iCurrentLv = ObscuredPrefs.GetInt("p_current_lv");
-                    if (iMyCoin >= DHGlobal.s_ScriptCSVPool.ZombieInfoTable[iCurrentLv].iNeedCoin)
+                    if (iCurrentLv < 40 && iMyCoin >= DHGlobal.s_ScriptCSVPool.ZombieInfoTable[iCurrentLv].iNeedCoin)
                     {
                         m_sprArrow.enabled = true;
                         m_uiUpGradeMsg.text = m_ZTInGameTxt.GetList(eTXT_InGame.YOU_NEED_LV_UP);
@@ -1006,7 +1006,8 @@ public class PGameManager : MonoBehaviour {
         }
         else
         {
-            if (iCurrentLv < 99)
+            // Speed stops at 40: there the hint stays off and the MAX warning stays on.
+            if (iCurrentLv < 40)
             {
                 m_objHandClick_Sp.SetActive(true);
             }
@@ -1014,7 +1015,7 @@ public class PGameManager : MonoBehaviour {
             {
                 m_objHandClick_Sp.SetActive(false);
             }
-            m_uiSPWarnMsg.enabled = false;
+            m_uiSPWarnMsg.enabled = iCurrentLv >= 40;
         }
     }
 
@@ -1123,10 +1124,10 @@ public class PGameManager : MonoBehaviour {
         }
         else if (SingltonBase<DHGlobal>.Instance.iCoinCount > CurrentStageCoin - CurrentStageHalfCoin)
         {
-            // The two-star branch never lowers a stored rating. The three-star and one-star
-            // branches overwrite whatever was stored.
+            // The two-star branch never lowers a stored rating (4 is open, not rated). The
+            // three-star and one-star branches overwrite whatever was stored.
             int cure = TPlayerPrefs.GetInt("ClearStage_" + currentStageNumber);
-            if (cure < 2)
+            if (cure < 2 || cure == 4)
             {
                 TPlayerPrefs.SetInt("ClearStage_" + currentStageNumber, 2);
             }
@@ -1136,8 +1137,10 @@ public class PGameManager : MonoBehaviour {
             TPlayerPrefs.SetInt("ClearStage_" + currentStageNumber, 1);
         }
 
-        // The next stage's key is written as 4, a value outside the 1 to 3 ratings written above.
-        TPlayerPrefs.SetInt("ClearStage_" + INextStage, 4);
+        // A locked next stage is opened as 4, a value outside the 1 to 3 ratings written above; a
+        // stage already opened or rated keeps its value.
+        if (TPlayerPrefs.GetInt("ClearStage_" + INextStage) == 0)
+            TPlayerPrefs.SetInt("ClearStage_" + INextStage, 4);
 
 
       
@@ -1416,6 +1419,9 @@ public class PGameManager : MonoBehaviour {
 
         TPlayerPrefs.SetInt("TotalTapCount", Mathf.Max(TPlayerPrefs.GetInt("TotalTapCount"), 0) + iTapCount);
         int StageScore = TPlayerPrefs.GetInt("CurrentStage");
+        // A failed run scores the previous stage, as in IEGameResult.
+        if (m_bGameFaile == true)
+            StageScore = Mathf.Max(StageScore - 1, 0);
         StageScore = StageScore * 10 + TPlayerPrefs.GetInt("SelectedChr");
 
         if (StageScore > TPlayerPrefs.GetInt("StageScore"))
@@ -1462,7 +1468,7 @@ public class PGameManager : MonoBehaviour {
         // In Unity the Android back button arrives as Escape, so it toggles pause here.
         if (Input.GetKeyDown(KeyCode.Escape))
         {
-            if (SingltonBase<DHGlobal>.Instance.g_bPlaydie == true)
+            if (SingltonBase<DHGlobal>.Instance.g_bPlaydie == true || SingltonBase<DHGlobal>.Instance.m_bResultClearStatge == true)
             {
                 return;
             }

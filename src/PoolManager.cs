@@ -43,8 +43,7 @@ public class PoolManager : MonoBehaviour
 			return true;
 		}
 
-		// A second object for a key that exists ends at Add, which throws because the key is
-		// already present.
+		// A second object for a key that exists takes the key's place.
 		if (PoolList.ContainsValue(obj))
 		{
 			Debug.Log("Pool Manager: : " + obj.GetType().ToString() + " is already in list for IneID: " + IneID);
@@ -57,7 +56,7 @@ public class PoolManager : MonoBehaviour
 			obj.transform.parent = parent.transform;
 			obj.SetActive(false);
 		}
-		PoolList.Add(IneID, obj);
+		PoolList[IneID] = obj;
 		return true;
 	}
 	public bool IsCheckObj(ESTATE IneID)

@@ -38,9 +38,8 @@ public class SetDirection : MonoBehaviour {
 		// The loop never stops, so the ball moves until it is destroyed.
 		while(m_bWorkin==true)
 		{	
-			// Each frame moves 2% of the aim vector; z is added to itself, so z doubles each
-			// frame.
-			m_transform.localPosition += new Vector3(InVec.x*0.02f,InVec.y*0.02f,m_transform.localPosition.z);
+			// Each frame moves 2% of the aim vector, in the plane.
+			m_transform.localPosition += new Vector3(InVec.x*0.02f,InVec.y*0.02f,0);
 			
 			
 			yield return new WaitForEndOfFrame();

@@ -144,6 +144,34 @@ public class GameTests
         Assert.Equal(lives, Text("m_uiLifeCount"));
     }
 
+    // Each coin brick the maker rolls starts a hold; at two lives a roll that gives no life item
+    // takes none, so coin bricks keep coming (full rows of four are skull rows with their own items).
+    [Theory]
+    [InlineData(14)]
+    [InlineData(17)]
+    [InlineData(23)]
+    public void CoinBricksKeepComingAtTwoLives(int stage)
+    {
+        Play play = Round(stage);
+        play.Do("wait 0.1", "tap 540 960");
+        TPlayerPrefs.SetInt("Life", 99);
+        int coinRows = 0;
+        bool[] seen = new bool[10];
+        for (int i = 0; i < 300; i++)
+        {
+            play.Do("wait 0.05");
+            for (int r = 0; r < 10; r++)
+            {
+                PBrick row = Play.Get<PBrick>("Row" + r);
+                bool was = seen[r];
+                if (!(seen[r] = row.gameObject.activeSelf) || was) continue;
+                GameObject[] shown = row.m_objBricks.Where(b => b.activeSelf).ToArray();
+                if (shown.Length < 4 && shown.Any(b => Face(b).EndsWith("coin"))) coinRows++;
+            }
+        }
+        Assert.True(coinRows >= 2);
+    }
+
     [Theory]
     [InlineData(1, eIGAME_ITEM.NONE, 1, 0, 1, 1f, "")]
     [InlineData(20, eIGAME_ITEM.ENENMY_LV_1, 5, 1, 2, 1.5f, "1star")]
@@ -170,15 +198,17 @@ public class GameTests
     [InlineData(75, 0, 2)]
     [InlineData(51, 3, 3)]
     [InlineData(50, 3, 1)]
+    [InlineData(51, 4, 2)]
     public void StarRatingComesFromTheCoinsOfTheStage(int coins, int stored, int stars)
     {
-        Play play = Round(3, also: () => TPlayerPrefs.SetInt("ClearStage_3", stored));
+        Play play = Round(3, also: () => { TPlayerPrefs.SetInt("ClearStage_3", stored); TPlayerPrefs.SetInt("ClearStage_4", stored); });
         play.Do("wait 0.1");
         TPlayerPrefs.SetInt("TotalStageMaxCoin", 100);
         DHGlobal.Instance.iCoinCount = coins;
         Post(ESTATE.STAGE_SUCCESS_CLEAR);
         Assert.Equal(stars, TPlayerPrefs.GetInt("ClearStage_3"));
-        Assert.Equal(4, TPlayerPrefs.GetInt("ClearStage_4"));
+        // the next stage opens as 4 (no stars yet) or keeps what it has
+        Assert.Equal(stored == 0 ? 4 : stored, TPlayerPrefs.GetInt("ClearStage_4"));
     }
 
     [Theory]
@@ -229,12 +259,13 @@ public class GameTests
     [Fact]
     public void TheLevelFilesEndCellEndsTheRowAndItsBombOptionArmsRowsAboveStage70()
     {
-        Play play = Round(1);
+        Play play = Round(10);
         play.Do("tap 540 960", "wait 0.2");
         PCreateBRManager maker = Play.Get<PCreateBRManager>("Bricks");
-        string line = ((TextAsset)Resources.Load("Note/GameLevel_1")).text.Split('\n')[maker.iSelectedType];
-        Assert.Equal(Array.IndexOf(line.Trim().Split(','), "-1") + 1, (int)DHGlobal.Instance.g_fDataLength);
-        Assert.Equal(20, TPlayerPrefs.GetInt("TotalStageMaxCoin"));
+        string[] cells = ((TextAsset)Resources.Load("Note/GameLevel_10")).text.Split('\n')[maker.iSelectedType].Trim().Split(',');
+        Assert.Equal(Array.IndexOf(cells, "-1") + 1, (int)DHGlobal.Instance.g_fDataLength);
+        // the played row's coins: 1, 2 or 3 a brick by its pattern, doubled
+        Assert.Equal(2 * cells.Select(int.Parse).TakeWhile(n => n > 0).Sum(n => n <= 4 ? 1 : n <= 10 ? 2 : 3), TPlayerPrefs.GetInt("TotalStageMaxCoin"));
 
         play = Round(71, also: () => TPlayerPrefs.SetInt("BombItem", 1));
         play.Do("wait 0.1");
@@ -335,6 +366,7 @@ public class GameTests
         else Assert.Contains(ad, log);
         Assert.Equal(played + 1, DHGlobal.Instance.g_iGamePlayCount);
         Assert.Equal(1, TPlayerPrefs.GetInt("TotalTapCount"));
+        Assert.Equal(60, TPlayerPrefs.GetInt("StageScore"));
         At("RsultRankScene");
     }
 }

@@ -117,6 +117,10 @@ public class ResultTests
         Assert.Equal("EnterGameScene", Application.loadedLevelName);
         Assert.Equal(6, TPlayerPrefs.GetInt("CurrentStage"));
         Assert.Equal(4, TPlayerPrefs.GetInt("ClearStage_6"));
+        Play play = ClearScreen(3);
+        TPlayerPrefs.SetInt("ClearStage_6", 2);
+        play.Do("wait 1", "click OnNextStage", "wait 0.1");
+        Assert.Equal(2, TPlayerPrefs.GetInt("ClearStage_6"));
 
         ClearScreen(3).Do("wait 1", "click OnShowStageList", "wait 0.1");
         Assert.Equal("StageListScene", Application.loadedLevelName);
