@@ -28,9 +28,8 @@ public class UnityAd_ItemShop : AdManagerBase {
 		bool m_bLoaded = false;
 		
 		Heyzap.HZIncentivizedAd.Fetch();
-		// Polls each frame with no time limit; the coroutine only leaves this loop once an ad is
-		// available.
-		while(!m_bLoaded)
+		// Polls each frame for at most 2 s; without an ad by then the popup below is shown.
+		while(!m_bLoaded && (fTime - Time.time) > 0)
 		{
 			if(Heyzap.HZIncentivizedAd.IsAvailable())
 			{

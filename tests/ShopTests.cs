@@ -37,6 +37,9 @@ public class ShopTests
         Assert.Equal(1, ObscuredPrefs.GetInt("p_current_dmg_lv"));
         Assert.True(Shown("m_uiNeedCoinDmgMsg"));
         Assert.Equal("You need more coins!", Text("m_uiNeedCoinDmgMsg"));
+        play.Do("click BuyBombByCoin");
+        Assert.Equal(0, TPlayerPrefs.GetInt("BombItem"));
+        Assert.Equal("You need more coins!", Text("m_uiNeedCoin_BuyBomb"));
 
         play.Do("click OnWatchAdsGetCoin", "wait 0.1", "click OnWatchAdsGetCoin", "wait 0.1");
         play.Do("click OnZombieDmgLvUp", "click OnZombieLvUp");
@@ -53,8 +56,10 @@ public class ShopTests
         Assert.Equal("1", Text("m_uiCurrentLvDmg"));
 
         int coins = Coins;
-        play.Do("click BuyBombByCoin");
+        play.Do("click BuyBombByCoin", "click BuyBombByCoin");
         Assert.Equal(coins - 500, Coins);
+        Assert.Equal("X" + Coins, Text("m_uiCurrentMyCoin"));
+        Assert.False(Shown("m_uiNeedCoin_BuyBomb"));
         Assert.Equal(3, TPlayerPrefs.GetInt("BombItem"));
 
         play.Do("click Option", "click OnSoundOnOff");

@@ -406,9 +406,9 @@ namespace Prime31
             {
 
 
-                // A hint is shown only below level 99, even when the player can afford the
-                // upgrade.
-                if (CurZombieLv < 99)
+                // A hint is shown only below the speed cap of 40, even when the player can afford
+                // the upgrade.
+                if (CurZombieLv < 40)
                 {
                     m_uiNeedCoinMsg.enabled = false;
                     m_objHandClick_Sp.SetActive(true);
@@ -1165,15 +1165,27 @@ namespace Prime31
         }
 
                     /// <summary>
-                    /// Spends GetBomb_Price coins for three bombs. It reuses the GET_BONUS_BOMB
-                    /// handling to grey out the free-bomb button.
+                    /// Spends GetBomb_Price coins for three bombs when none are held. It reuses the
+                    /// GET_BONUS_BOMB handling to grey out the free-bomb button.
                     /// </summary>
                     void BuyBombByCoin()
                 {
                     OnEventSound(this.gameObject, ESTATE.WIN_SOUND);
                         int MyCoin = CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetInt("MyCoin");
+                        // With bombs in hand nothing is charged, as in the game's own bomb purchase.
+                        if (TPlayerPrefs.GetInt("BombItem", 0) > 0)
+                            return;
+                        if (GetBomb_Price > MyCoin)
+                        {
+                            m_uiNeedCoin_BuyBomb.enabled = true;
+                            m_uiNeedCoin_BuyBomb.text = m_ZTLoadItemShopTxt.GetList(eTXT_ItemShop.YOU_NEED_MORE_COIN);
+                            OnEventSound(this.gameObject, ESTATE.LOOSE);
+                            return;
+                        }
+                        m_uiNeedCoin_BuyBomb.enabled = false;
                             MyCoin -= GetBomb_Price;
                             CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetInt("MyCoin", MyCoin);
+                            m_uiCurrentMyCoin.text = "X" + MyCoin;
                             // A value above 0 also stops OnAdsBombonus from requesting the ad.
                             TPlayerPrefs.SetInt("BombItem", 3);
                             OnCheckInApp(ESTATE.GET_BONUS_BOMB);
