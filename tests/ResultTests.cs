@@ -70,8 +70,9 @@ public class ResultTests
         // a board picked while the first still loads: only its own load fills the list
         play = RankScreen(false);
         play.Do("wait 1", "click OnToday", "wait 2.5");
-        Assert.DoesNotContain("RecordElement", play.Show());
-        Assert.Contains("m_LoadingBar [loading]", play.Show());
+        string loading = play.Show();
+        Assert.DoesNotContain("RecordElement", loading);
+        Assert.Contains("m_LoadingBar [loading]", loading);
 
         play = RankScreen(true);
         play.Do("wait 0.1", "key Escape", "wait 0.1");
