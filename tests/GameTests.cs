@@ -1,5 +1,5 @@
-// Jobs 10 to 13 and the round end of 19 (enter, play, in-game menu, way out to the results), played
-// through the host's scenes, and the rules they rest on.
+// Entering a stage, the round, the in-game menu and the way out to the results, played through
+// the host's scenes, and the rules they rest on.
 using System;
 using System.Collections.Generic;
 using System.IO;

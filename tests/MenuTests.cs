@@ -1,5 +1,5 @@
-// Jobs 1 to 6: start, main menu, character select, mode select, story and stage list, played
-// through the host's scenes.
+// Start, main menu, character select, mode select, story and stage list, played through the
+// host's scenes.
 using System;
 using System.IO;
 using System.Runtime.CompilerServices;

@@ -1,5 +1,5 @@
-// Jobs 7, 8, 9, 17 and 18: the item shop, purchases, cloud save, saving across a restart and
-// sound, played through the host's scenes; and the shop rules they rest on.
+// The item shop, purchases, cloud save, saving across a restart and sound, played through the
+// host's scenes; and the shop rules they rest on.
 using System;
 using System.IO;
 using CodeStage.AntiCheat.ObscuredTypes;
