@@ -142,7 +142,7 @@ public class GRankListUIGrid : MonoBehaviour
         LVEventListener.RemoveListener("OnToday", this);
         LVEventListener.RemoveListener("OnWeekend", this);
         LVEventListener.RemoveListener("OnAllTime", this);
-        OnEventSound -= new eIDDelegate(m_SoundManager.OnEventSound);
+        OnEventSound -= m_SoundManager.OnEventSound;
     }
 
     void Start()
@@ -152,7 +152,7 @@ public class GRankListUIGrid : MonoBehaviour
         LVEventListener.AddListener("OnAllTime", this);
         OnAllTime();
         SetSoundPool();
-        OnEventSound += new eIDDelegate(m_SoundManager.OnEventSound);
+        OnEventSound += m_SoundManager.OnEventSound;
     }
 
 
@@ -167,12 +167,12 @@ public class GRankListUIGrid : MonoBehaviour
 
             if ((SoundManager)soundManager_Obj.GetComponent(this.name) == null)
             {
-                m_SoundManager = soundManager_Obj.AddComponent<SoundManager>() as SoundManager;
+                m_SoundManager = soundManager_Obj.AddComponent<SoundManager>();
             }
         }
         else
         {
-            m_SoundManager = SoundPool.GetComponent<SoundManager>() as SoundManager;
+            m_SoundManager = SoundPool.GetComponent<SoundManager>();
         }
     }
 

@@ -118,7 +118,7 @@ public class PClearStageManger : MonoBehaviour
 		GameObject objSoundPool = GameObject.Find( "SoundPoolManager" );
 		if( objSoundPool != null )
 		{
-			m_SoundManager = objSoundPool.GetComponent<global::SoundManager>();
+			m_SoundManager = objSoundPool.GetComponent<SoundManager>();
 			
 			OnEventSound += m_SoundManager.OnEventSound;
 			OnEventSound(gameObject, ESTATE.BGM_SOUND_PAUSE);
@@ -127,10 +127,10 @@ public class PClearStageManger : MonoBehaviour
 			return;
 		}
 		
-		GameObject SoundManager = new GameObject( "SoundPoolManager" );
-		if( (global::SoundManager)SoundManager.GetComponent( name ) == null )
+		GameObject soundPool = new GameObject( "SoundPoolManager" );
+		if( (SoundManager)soundPool.GetComponent( name ) == null )
 		{	
-			m_SoundManager = SoundManager.AddComponent< global::SoundManager >();
+			m_SoundManager = soundPool.AddComponent< SoundManager >();
 			
 			OnEventSound += m_SoundManager.OnEventSound;
 			OnEventSound(gameObject, ESTATE.BGM_SOUND_PAUSE);

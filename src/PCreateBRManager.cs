@@ -143,11 +143,11 @@ public class PCreateBRManager : MonoBehaviour {
     }
 
     /// <summary>
-    /// The payload must unbox to int, so the poster has to send a boxed ESTATE or int. Any other
+    /// The payload must unbox to ESTATE, so the poster has to send a boxed ESTATE or int. Any other
     /// type throws here.
     /// </summary>
     void OnBrickState(System.Object Inobj) {
-        ESTATE state = (ESTATE)((int)Inobj);
+        ESTATE state = (ESTATE)Inobj;
         switch (state) {
             case ESTATE.MAKE_BRICK:
                 // Started by name. Each MAKE_BRICK notification starts another independent run,
@@ -202,7 +202,7 @@ public class PCreateBRManager : MonoBehaviour {
         // data length is 4, and progress is measured against that.
         for (int i = 0; i < MAX; i++) {
             SingltonBase<DHGlobal>.Instance.g_fDataLength++;
-            if (m_Brick[iSelectedType, i].Contains(("-1")))
+            if (m_Brick[iSelectedType, i].Contains("-1"))
                 break;
         }
 

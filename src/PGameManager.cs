@@ -109,7 +109,7 @@ public class PGameManager : MonoBehaviour {
 
         SetSoundPool();
         StartCoroutine("IECloseBannerCheck");
-        DHNotificationCenter.instance.AddObserver(this, new DHNotificationCenter.NTCFunction(OnGamePlayState), "OnGamePlayState");
+        DHNotificationCenter.instance.AddObserver(this, OnGamePlayState, "OnGamePlayState");
 
         // Each event name matches a method of the same name on this class. OnDestroy must remove
         // the same list.
@@ -532,7 +532,7 @@ public class PGameManager : MonoBehaviour {
     {
         // Computed once in Initilize, so a later change of screen width is not reflected in the
         // tap columns.
-        iDivElement_Size = Screen.width * (0.25f);
+        iDivElement_Size = Screen.width * 0.25f;
     }
 
     void Update()
@@ -559,7 +559,7 @@ public class PGameManager : MonoBehaviour {
                             // NGUI touch positions have y counted from the bottom, so this skips
                             // taps in the top 100 pixels. The return leaves Update, so later
                             // touches in the same frame are skipped as well.
-                            if (Screen.height - (100) < vec.y)
+                            if (Screen.height - 100 < vec.y)
                             {
                                 return;
                             }
@@ -603,7 +603,7 @@ public class PGameManager : MonoBehaviour {
     {
         // Hides the banner repeatedly for the first 12 s of scaled time, with calls near 0, 1.5 …
         // 10.5 s, eight in all. A pause lengthens the window.
-        float fTime = Time.time + (12.0f);
+        float fTime = Time.time + 12.0f;
         while ((fTime - Time.time) > 0)
         {
             SingltonBase<DHGlobal>.Instance.OnHideRevmoBanner();
@@ -746,9 +746,9 @@ public class PGameManager : MonoBehaviour {
     void OnGamePlayState(object InObj)
     {
         int iMyCoin = 0;
-        // InObj arrives boxed. Unboxing to int accepts a boxed ESTATE or int; any other type
+        // InObj arrives boxed. Unboxing to ESTATE accepts a boxed ESTATE or int; any other type
         // throws InvalidCastException.
-        ESTATE eType = (ESTATE)((int)InObj);
+        ESTATE eType = (ESTATE)InObj;
         switch (eType)
         {
             case ESTATE.BOMB_EXPLODE:
@@ -1021,7 +1021,7 @@ public class PGameManager : MonoBehaviour {
 
     IEnumerator IEWarnTexture()
     {
-        float fTime = Time.time + (1.0f);
+        float fTime = Time.time + 1.0f;
         float ftd = 0;
         m_uiTexture.gameObject.SetActive(true);
         m_uiTexture.color = new Color(1f, 1f, 1f, 1);
@@ -1150,7 +1150,7 @@ public class PGameManager : MonoBehaviour {
         yield return new WaitForSeconds(0.25f);
 
         OnEventSound(gameObject, ESTATE.WIN_SOUND);
-        float fTime = Time.time + (1.0f);
+        float fTime = Time.time + 1.0f;
         float fScale = 0;
         float ft = 0;
         for (int i = 0; i < 3; i ++ )
@@ -1377,7 +1377,7 @@ public class PGameManager : MonoBehaviour {
 
     IEnumerator IEAdsStart()
     {
-        float fTime = Time.time + (2.0f);
+        float fTime = Time.time + 2.0f;
         bool m_bLoaded = false ;
 
         // Any positive noads value skips every ad, but the score is still posted.

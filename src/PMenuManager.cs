@@ -117,7 +117,7 @@ public class PMenuManager : MonoBehaviour {
 			GameObject soundPool = new GameObject("SoundPoolManager");
 			if (soundPool.GetComponent(this.name) == null)
 			{
-				m_SoundManager = (SoundManager)soundPool.AddComponent<SoundManager>();
+				m_SoundManager = soundPool.AddComponent<SoundManager>();
 			}
 		}
 		else

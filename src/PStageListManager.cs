@@ -91,7 +91,7 @@ public class PStageListManager : MonoBehaviour {
 			GameObject soundPool = new GameObject("SoundPoolManager");
 			if (soundPool.GetComponent(this.name) == null)
 			{
-				m_SoundManager = (SoundManager)soundPool.AddComponent<SoundManager>();
+				m_SoundManager = soundPool.AddComponent<SoundManager>();
 				OnEventSound += m_SoundManager.OnEventSound;
 				OnEventSound(this.gameObject, ESTATE.CHANGE_BGM  );
 			}

@@ -211,7 +211,7 @@ public class SoundManager : MonoBehaviour
 				
 			SoundFx msFX = new SoundFx();
 			msFX.m_Type = strSnd;
-			msFX.m_Clip = ((AudioClip) (Resources.Load("Sound/Fx/" + strSnd , typeof(AudioClip))) as AudioClip);
+			msFX.m_Clip = Resources.Load("Sound/Fx/" + strSnd , typeof(AudioClip)) as AudioClip;
 			if( msFX.m_Clip == null)
     		{
     			Debug.LogError(" nothing to soundFX: " +strSnd);

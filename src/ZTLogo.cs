@@ -64,7 +64,7 @@ public class ZTLogo : MonoBehaviour
 			
 			if(SoundPool.GetComponent(name) == null)
 			{
-				m_SoundManager = (SoundManager)SoundPool.AddComponent<SoundManager>();
+				m_SoundManager = SoundPool.AddComponent<SoundManager>();
 				
 				OnEventSound += m_SoundManager.OnEventSound;
 				OnEventSound(this.gameObject,ESTATE.WIN_SOUND);

@@ -40,7 +40,7 @@ public class ZTSelectModeManger : MonoBehaviour
 			
 			if(SoundPool.GetComponent(name) == null)
 			{
-				m_SoundManager = (SoundManager)SoundPool.AddComponent<SoundManager>();
+				m_SoundManager = SoundPool.AddComponent<SoundManager>();
 			}
 		}
 		else

@@ -26,7 +26,7 @@ public class ZTShowGUIStageList : MonoBehaviour
 		else
 		{
 			// Stage 1 is always open. With nothing saved it is stored as 4, open but unstarred.
-			TPlayerPrefs.SetInt("ClearStage_"+(1),4);
+			TPlayerPrefs.SetInt("ClearStage_"+1,4);
 			m_sprLockCheck[0].GetComponent<ZTStageStatus>().SetStarState(4);	
 		}
 		//==========클리어한 스테이지 갯수와 락 채크 출력 

@@ -70,7 +70,7 @@ public class ZTSinarioManager : MonoBehaviour
 			
 			if(SoundPool.GetComponent(name) == null)
 			{
-				m_SoundManager = (SoundManager)SoundPool.AddComponent<SoundManager>();
+				m_SoundManager = SoundPool.AddComponent<SoundManager>();
 				
 				OnEventSound += m_SoundManager.OnEventSound;
 				OnEventSound(this.gameObject,ESTATE.SINARIO);	

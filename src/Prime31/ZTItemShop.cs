@@ -190,8 +190,8 @@ namespace Prime31
 
         LVEventListener.AddListener("NoAds", this);
 
-        DHNotificationCenter.instance.AddObserver(this, new DHNotificationCenter.NTCFunction(OnCheckInApp), "OnCheckInApp");
-        DHNotificationCenter.instance.AddObserver(this, new DHNotificationCenter.NTCFunction(OnMessage), "OnMessage");        
+        DHNotificationCenter.instance.AddObserver(this, OnCheckInApp, "OnCheckInApp");
+        DHNotificationCenter.instance.AddObserver(this, OnMessage, "OnMessage");        
 
         m_ZTLoadItemShopTxt = this.GetComponent<ZTLoadItemShopTxt>();
 
@@ -368,7 +368,7 @@ namespace Prime31
                 GameObject GO = new GameObject("SoundPoolManager");
                 if (GO.GetComponent(this.name) == null)
                 {
-                    m_SoundManager = GO.AddComponent<SoundManager>() as SoundManager;
+                    m_SoundManager = GO.AddComponent<SoundManager>();
                 }
             }
             else
@@ -1270,7 +1270,7 @@ namespace Prime31
             CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetInt("chr_bought_1", 0);
             CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetInt("chr_bought_2", 0);
             CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetInt("chr_bought_3", 0);
-            TPlayerPrefs.SetInt("noads", (0));
+            TPlayerPrefs.SetInt("noads", 0);
 
             CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetInt("MyCoin", 0);
             CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetInt("p_current_lv", 1);
