@@ -46,10 +46,10 @@ public class ZTContGUI : MonoBehaviour {
 		m_FxCoin.SetActive(true);
 	   	// Pulses this object to 1.05 in 0.2 s with the coin effect shown, then to 1.1 with it
 	   	// hidden, then back to its normal size.
-	   	TweenScale.Begin(gameObject, 0.2f, Vector3.Scale(new Vector3(1f, 1f, 1f), pressed)).method = UITweener.Method.EaseInOut;
+	   	TweenScale.Begin(gameObject, 0.2f, Vector3.Scale(mScale, pressed)).method = UITweener.Method.EaseInOut;
 		yield return new WaitForSeconds(0.2f);
 		m_FxCoin.SetActive(false);	
-	   	TweenScale.Begin(gameObject, 0.2f, Vector3.Scale(new Vector3(1f, 1f, 1f), hover)).method = UITweener.Method.EaseInOut;
+	   	TweenScale.Begin(gameObject, 0.2f, Vector3.Scale(mScale, hover)).method = UITweener.Method.EaseInOut;
 		
 		yield return new WaitForSeconds(0.2f);
 	   	TweenScale.Begin(gameObject, 0.2f, mScale).method = UITweener.Method.EaseInOut;
