@@ -17,7 +17,7 @@ public class BrickElement : MonoBehaviour
     private Transform m_Parant;
 
     private GameObject m_objGaugeBar;
-    private ZTGauge m_UISlider;
+    private ZTGauge m_Gauge;
 
     private Transform m_cashTransform;
 
@@ -386,11 +386,11 @@ public class BrickElement : MonoBehaviour
                     m_objGaugeBar.transform.localPosition = new Vector3(0, 185, -1);
                     m_objGaugeBar.transform.localScale = Vector3.one;
                     m_objGaugeBar.SetActive(true);
-                    m_UISlider = m_objGaugeBar.GetComponent<ZTGauge>();
+                    m_Gauge = m_objGaugeBar.GetComponent<ZTGauge>();
 
                 }
 
-                float iCurrentDmg=DHGlobal.s_ScriptCSVPool.ZombieInfoTable[DHGlobal.Instance.g_iDmgLv].DmgValue;
+                float fCurrentDmg=DHGlobal.s_ScriptCSVPool.ZombieInfoTable[DHGlobal.Instance.g_iDmgLv].DmgValue;
                 // The global damage multiplier is held at 1 or more so a hit always deals at least
                 // the table damage.
                 if(DHGlobal.Instance.g_fDmg <1)
@@ -400,15 +400,15 @@ public class BrickElement : MonoBehaviour
 
                 // Example: a table damage of 5 and a multiplier of 2 remove 10 health; the shown
                 // number is cast to int, so fractions are cut off.
-                float ifDmg = iCurrentDmg * DHGlobal.Instance.g_fDmg;
+                float fDmg = fCurrentDmg * DHGlobal.Instance.g_fDmg;
 
 
                 
 
-                fBrickHP -= ifDmg;
-                m_UISlider.m_uiSlide.value = fBrickHP / fBrickStatic;
+                fBrickHP -= fDmg;
+                m_Gauge.m_uiSlide.value = fBrickHP / fBrickStatic;
 
-                m_UISlider.m_HpTotal.text = fBrickHP.ToString() + "/" + fBrickStatic.ToString();
+                m_Gauge.m_HpTotal.text = fBrickHP.ToString() + "/" + fBrickStatic.ToString();
 
 
                 GameObject m_fxExplode = (GameObject)Instantiate(PGameManager.g_GameManager.m_PoolManager.GetObjectList(ESTATE.EXPLODE_BRICK), Vector3.zero, Quaternion.identity);
@@ -419,7 +419,7 @@ public class BrickElement : MonoBehaviour
                 m_objDownDamage.transform.localPosition = Vector3.zero;
                 m_objDownDamage.transform.localScale = Vector3.one;
                 m_objDownDamage.SetActive(true);
-                m_objDownDamage.GetComponent<ZTLabel>().SetStart((int)ifDmg);
+                m_objDownDamage.GetComponent<ZTLabel>().SetStart((int)fDmg);
 
                 // The label moves to the grandparent so it stays visible after the brick is
                 // disabled.
@@ -438,7 +438,7 @@ public class BrickElement : MonoBehaviour
 
                 // The break is driven by the gauge ratio, so health at or below zero, including
                 // overshoot, ends the brick.
-                if(m_UISlider.m_uiSlide.value <= 0)
+                if(m_Gauge.m_uiSlide.value <= 0)
                 {
                     SetEventWorkingAsPush();
                 }

@@ -91,7 +91,7 @@ public class DHNotificationCenter
     {
         internal MonoBehaviour m_Observer;
         private NTCFunction m_Function;
-        public Observer(MonoBehaviour observer, NTCFunction function, string name1)
+        public Observer(MonoBehaviour observer, NTCFunction function, string name)
         {
             m_Observer = observer;
             m_Function = function;

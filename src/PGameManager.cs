@@ -200,9 +200,9 @@ public class PGameManager : MonoBehaviour {
             m_uiSPWarnMsg.text = "FUll Level Up 40 MAX"; 
         }
 
-        int iAInt = TPlayerPrefs.GetInt("SelectedChr",0);
+        int iSelectedChr = TPlayerPrefs.GetInt("SelectedChr",0);
 
-        switch (iAInt)
+        switch (iSelectedChr)
         {
             case 0:
                 // Per-character damage multiplier: 1.0, 1.5, 1.5, 2.0. An unknown index keeps the
@@ -1116,9 +1116,9 @@ public class PGameManager : MonoBehaviour {
         int CurrentStageCoin = TPlayerPrefs.GetInt("TotalStageMaxCoin");
 
         int CurrentStageHalfCoin = CurrentStageCoin / 2;
-        int CurrentStageHalfCoinx2 = CurrentStageHalfCoin / 2;
+        int CurrentStageQuarterCoin = CurrentStageHalfCoin / 2;
 
-        if (SingltonBase<DHGlobal>.Instance.iCoinCount > CurrentStageCoin - CurrentStageHalfCoinx2)
+        if (SingltonBase<DHGlobal>.Instance.iCoinCount > CurrentStageCoin - CurrentStageQuarterCoin)
         {
             TPlayerPrefs.SetInt("ClearStage_" + currentStageNumber, 3);
         }
@@ -1126,8 +1126,8 @@ public class PGameManager : MonoBehaviour {
         {
             // The two-star branch never lowers a stored rating (4 is open, not rated). The
             // three-star and one-star branches overwrite whatever was stored.
-            int cure = TPlayerPrefs.GetInt("ClearStage_" + currentStageNumber);
-            if (cure < 2 || cure == 4)
+            int currentRating = TPlayerPrefs.GetInt("ClearStage_" + currentStageNumber);
+            if (currentRating < 2 || currentRating == 4)
             {
                 TPlayerPrefs.SetInt("ClearStage_" + currentStageNumber, 2);
             }
@@ -1181,7 +1181,7 @@ public class PGameManager : MonoBehaviour {
         yield return new WaitForSeconds(0.75f);
     }
 
-    IEnumerator IEHitPlayer(ESTATE InInEstate)
+    IEnumerator IEHitPlayer(ESTATE InEstate)
     {
         // The new life count is stored before the 0.15 s wait, so a second hit during the wait
         // starts from the lowered value. Only one icon is shown at 1 or more lives.
@@ -1190,7 +1190,7 @@ public class PGameManager : MonoBehaviour {
 
         StartCoroutine("IEWarnTexture");
 
-        if (InInEstate == ESTATE.EXPLODE_SKULL)
+        if (InEstate == ESTATE.EXPLODE_SKULL)
         {
             OnEventSound(gameObject, ESTATE.EXPLODE_SKULL);
         }
@@ -1216,7 +1216,7 @@ public class PGameManager : MonoBehaviour {
 
         yield return new WaitForSeconds(0.15f);
 
-        if (InInEstate == ESTATE.LIFE_MINUS_BY_BOMB)
+        if (InEstate == ESTATE.LIFE_MINUS_BY_BOMB)
         {
             OnEventSound(gameObject, ESTATE.ROCK_CRASH_BOMB);
         }
